@@ -1,0 +1,6 @@
+namespace com.zalrotor.domain.chat.angie
+{
+    public class AngieLoad : AngieRequest
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections;
+using com.zalrotor.airong.error;
+using UnityEngine;
+
+namespace com.zalrotor.domain.domain.fb {
+
+	public class FBPictureLoader : MonoBehaviour{
+
+		private const string URL = "https://graph.facebook.com/v" + FBControlller.GRAPH_VERSION + "/";
+	
+		internal event FBControlller.PictureCallback CALLBACK;
+
+		internal void retrieve(string id, string type, Sprite defaultSprite, int size = -1){
+			StartCoroutine(retrieveRoutine(id, type, defaultSprite, size));
+		}
+
+		private IEnumerator retrieveRoutine(string id, string type, Sprite defaultSprite, int size){
+			if(CALLBACK == null)throw new ZalrotorException("undefined callback");
+			
+			string url = URL + id + "/picture?type=" + type;
+
+			if(size>0) url = URL + id + "/picture?width=" + size + "&height=" + size;
+
+			WWW www = new WWW(url);
+			yield return www;
+
+			Sprite resultSprite = defaultSprite;
+
+			if (www.texture != null)
+			{
+				if (!(www.texture.width == 8 && www.texture.height == 8)) //image received by facebook is invalid
+				{
+					resultSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+				}
+			}
+			
+			if(CALLBACK != null)CALLBACK(resultSprite, id, type);
+
+		}
+
+	}
+
+}

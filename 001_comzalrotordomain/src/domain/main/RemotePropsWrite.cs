@@ -1,0 +1,9 @@
+using com.zalrotor.domain.domain.props;
+using com.zalrotor.domain.domain.remoting;
+
+namespace com.zalrotor.domain.domain.main
+{
+    public class RemotePropsWrite : Propx, CheckPidNullDto
+    {
+    }
+}

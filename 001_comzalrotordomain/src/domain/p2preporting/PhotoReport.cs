@@ -1,0 +1,14 @@
+using com.zalrotor.domain.domain.main;
+using com.zalrotor.domain.domain.remoting;
+using com.zalrotor.domain.remoting;
+
+namespace com.zalrotor.domain.domain.p2preporting
+{
+    public class PhotoReport : P2PReport
+    {
+        public PhotoReport(User reportee = null, int reason = 0) : base(reportee, reason)
+        {
+            
+        }
+    }
+}

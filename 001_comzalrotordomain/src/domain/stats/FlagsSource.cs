@@ -1,0 +1,8 @@
+namespace com.zalrotor.domain.domain.stats
+{
+    public interface FlagsSource
+	{
+		int[] produces { get; }
+		int[] consumes { get; }
+	}
+}

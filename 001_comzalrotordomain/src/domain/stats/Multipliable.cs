@@ -1,0 +1,7 @@
+namespace com.zalrotor.domain.domain.stats
+{
+    public interface Multipliable
+	{
+		Multipliable multiply( double m );
+	}
+}

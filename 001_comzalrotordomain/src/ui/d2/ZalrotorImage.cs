@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+using com.zalrotor.domain.controllers;
+
+namespace com.zalrotor.domain.ui.d2 {
+	
+	public class ZalrotorImage : ZalrotorComponent {
+		
+		public Image image { get; private set; }
+
+        public virtual void Awake() {
+			this.image = this.GetComponent<Image>() ?? this.gameObject.AddComponent<Image> ();
+			this.image.preserveAspect = true;
+		}
+
+		public ZalrotorImage SetSprite (Sprite sprite, bool preserveAspect = true) {
+			if (null == this.image) this.image = this.GetComponent<Image>() ?? this.gameObject.AddComponent<Image> ();
+			this.image.sprite = sprite;
+			this.image.preserveAspect = preserveAspect;
+			return this;
+		}
+		
+		public ZalrotorImage SetSlicedSprite (Sprite sprite) {
+			this.image.type = Image.Type.Sliced;
+
+			SetSlicedSprite_sprite = Sprite.Create(sprite.texture, sprite.rect, sprite.pivot, VariantController.ME.PixelsPerUnit, 0, SpriteMeshType.Tight, sprite.border);
+			this.image.sprite = SetSlicedSprite_sprite;
+			this.image.sprite.name = sprite.name;
+			this.image.preserveAspect = false;
+			return this;
+		}
+		
+		public void ChangeAlpha(float value) {
+			var color = this.color;
+			color.a = value;
+			this.color = color;
+		}
+
+		public Color color {
+			get { return this.image.color; }
+			set { this.image.color = value; }
+		}
+		
+		public void Enable () { this.image.enabled = true; }
+		public void Disable () { this.image.enabled = false; }
+
+        private Sprite SetSlicedSprite_sprite;
+
+        public override void OnDestroy() {
+			Destroy (SetSlicedSprite_sprite);
+			base.OnDestroy();
+		}
+	}
+}

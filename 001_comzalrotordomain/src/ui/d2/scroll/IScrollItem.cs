@@ -1,0 +1,8 @@
+namespace com.zalrotor.domain.ui.d2.scroll
+{
+    public interface IScrollItem
+    {
+        int currentIndex { get; set; }
+        void reset();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.main.components
+{
+    public class Map : ThunderComponent
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using com.zalrotor.domain.domain.remoting;
+
+
+namespace com.main.dto
+{
+    public class PlayerUnregister : PlayerDto
+    {
+        public PlayerUnregister() { }
+    }
+}

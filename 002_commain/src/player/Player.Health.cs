@@ -1,0 +1,65 @@
+using com.main.character;
+using com.main.components;
+using com.main.dto;
+using com.main.engine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace com.main.player
+{
+
+    public class PlayerHealth : ThunderComponent
+    {
+        private int mHeath = 100;
+
+        private SpriteRenderer mHeathBar;
+
+        protected void Awake()
+        {
+            this.mHeathBar = base.TransformChildGetComponent<SpriteRenderer>(this, "HeathBar");
+        }
+
+        public void UpdateHealth(int heath, Character damageDealer)
+        {
+            this.mHeath = heath;
+            if (this.mHeath <= 0)
+            {
+                this.mHeath = 0;
+                NotifyDeath(damageDealer);
+            }
+            this.UpdateHealthBar();
+        }
+
+        public void GetHit(int damage, Character damageDealer)
+        {
+            this.UpdateHealth(this.mHeath - damage, damageDealer);
+        }
+
+        private void UpdateHealthBar()
+        {
+            this.mHeathBar.transform.localScale = new Vector3((float)this.mHeath / 100f, 1f, 1f);
+        }
+
+        private void NotifyDeath(Character damageDealer)
+        {
+            GameHud.ME.NotifyPlayerKilled(damageDealer.name, Player.ME.name);
+            Debug.LogWarning(string.Format("{0} PLAYER DIED. {1} {2} KILLED HIM!", DateTime.Now, damageDealer.name, damageDealer.pid));
+            Player.ME.Die();
+            StartCoroutine(WaitAndDie(damageDealer));
+        }
+
+        IEnumerator WaitAndDie(Character damageDealer)
+        {
+            yield return new WaitForSeconds(0.3f);
+            EngineController.ME.WriteDto(new PlayerKilled(damageDealer.pid));
+
+            while (Player.ME.isDead)
+            {
+                yield return new WaitForSeconds(5.5f);
+                if (Player.ME.isDead) EngineController.ME.WriteDto(new PlayerKilled(damageDealer.pid));
+            }
+        }
+    }
+}

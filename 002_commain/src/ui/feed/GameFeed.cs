@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using com.main.components;
+using com.main.utils;
+using DG.Tweening;
+
+namespace com.main.ui.feed
+{
+    public class GameFeed : ThunderComponent
+    {
+        private readonly List<FeedElement> mElements = new List<FeedElement>();
+
+        private Transform mFeedParent;
+
+        private const int MAX_ELEMENTS_IN_FEED = 40;
+
+        private void Awake() => mFeedParent = TransformChildGetComponent<Transform>(transform, "List");
+
+        public void PlayerKilled(string killer, string killed) => CrateElement<KillFeed>(killer, killed);
+
+        public void Message(string message) => CrateElement<MessageFeed>(message);
+
+        private T CrateElement<T>(params string[] messages) where T : FeedElement
+        {
+            var obj = ThunderInstantiator.Instantiate<T>(null, mFeedParent);
+            obj.Bump();
+            obj.rectTransform.anchoredPosition = new Vector2(0f, 15f); //start all in same position to look good animation.
+            mElements.Insert(0, obj);
+            obj.Setup(messages);
+            MoveElements();
+            return obj;
+        }
+
+        private void MoveElements()
+        {
+            for (int i = 0; i < mElements.Count; i++)
+            {
+                int index = i;
+                DG.Tweening.TweenCallback callback = null;
+                if (index >= MAX_ELEMENTS_IN_FEED)
+                    callback = () =>
+                    {
+                        mElements[index].OnRelease();
+                        mElements.RemoveAt(index);
+                    };
+                mElements[i].MoveUp(index, callback);
+            }
+        }
+    }
+}
