@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
 using com.zalrotor.airong.utils;
+using com.zalrotor.domain.controllers;
 
 namespace com.zalrotor.domain.asset
 {

@@ -1,6 +1,5 @@
 using System;
 using com.zalrotor.domain.controllers;
-using com.zalrotor.domain.routing;
 using com.zalrotor.domain.asset;
 
 namespace com.zalrotor.domain.navigation

@@ -4,11 +4,9 @@
  * Each public call forwards to that bridge. When the platform has none, a call does nothing or
  * returns an empty string or false. Subclasses implement onReply to receive the native answers.
  */
-using outerspace.airong.application.rong;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
-using com.zalrotor.airong.network.http;
 using com.zalrotor.airong.utils;
 
 namespace com.zalrotor.domain.platforms {

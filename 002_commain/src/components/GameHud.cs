@@ -24,7 +24,7 @@ namespace com.main.components
             ME = this;
 
             mCollectWeaponButton = TransformChildAddComponent<ZalrotorButton>(this.transform, "ButtonWeapon");
-            mCollectWeaponButton.AddClickEvent(CollectWeapon, ZalrotorButton.FeedbackEventTypes.SCALE);
+            mCollectWeaponButton.AddClickEvent(CollectWeapon, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
             mCollectWeaponButton.Enable();
             HideCollectWeaponButton();
 
@@ -34,8 +34,8 @@ namespace com.main.components
             mRanking.gameObject.SetActive(false);
 
             var exitBt = TransformChildAddComponent<ZalrotorButton>(this, "ButtonExit");
-            exitBt.AddClickEvent(ExitHandler, ZalrotorButton.FeedbackEventTypes.SCALE);
-            exitBt.Enable(fgDuration: 0.5f);
+            exitBt.AddClickEvent(ExitHandler, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
+            exitBt.Enable(reactivateTime: 0.5f);
         }
 
         private void ExitHandler()

@@ -21,9 +21,9 @@ namespace com.main.components
         protected void Awake()
         {
             mButtonPositive = TransformChildAddComponent<ZalrotorButton>(this, "Holder/Layout/ButtonPositive");
-            mButtonPositive.AddClickEvent(PositiveHandler, ZalrotorButton.FeedbackEventTypes.SCALE);
+            mButtonPositive.AddClickEvent(PositiveHandler, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
             mButtonNegative = TransformChildAddComponent<ZalrotorButton>(this, "Holder/Layout/ButtonNegative");
-            mButtonNegative.AddClickEvent(NegativeHandler, ZalrotorButton.FeedbackEventTypes.SCALE);
+            mButtonNegative.AddClickEvent(NegativeHandler, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
             mTextDesc = TransformChildAddComponent<ZalrotorText>(this, "Holder/Text");
             mTextPositive = TransformChildAddComponent<ZalrotorText>(mButtonPositive, "Text");
             mTextNegative = TransformChildAddComponent<ZalrotorText>(mButtonNegative, "Text");

@@ -29,7 +29,7 @@ namespace com.main.components {
             mInputField.onValueChanged.AddListener(InputChange);
 
             mButtonPlay = TransformChildAddComponent<ZalrotorButton>(this, "ButtonPlay");
-            mButtonPlay.AddClickEvent(PlayHandler, ZalrotorButton.FeedbackEventTypes.FEEDBACK);
+            mButtonPlay.AddClickEvent(PlayHandler, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
             mButtonPlay.Enable(false);
             mButtonPlay.current.transition = UnityEngine.UI.Selectable.Transition.SpriteSwap;
 

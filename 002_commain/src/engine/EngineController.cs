@@ -1,4 +1,3 @@
-using com.zalrotor.airong;
 using com.zalrotor.airong.error;
 using com.zalrotor.airong.http;
 using com.zalrotor.airong.threads;
@@ -9,6 +8,7 @@ using com.main.components;
 using com.main.controllers;
 using com.main.dto;
 using com.main.player;
+using com.main.utils;
 using System;
 using System.Threading;
 using UnityEngine;

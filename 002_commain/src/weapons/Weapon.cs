@@ -4,6 +4,7 @@
  */
 using com.main.utils;
 using com.main.weapons.specs;
+using UnityEngine;
 
 namespace com.main.weapons
 {

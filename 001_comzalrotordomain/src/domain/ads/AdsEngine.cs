@@ -4,7 +4,6 @@ using com.zalrotor.airong.utils;
 using com.zalrotor.domain.domain.main;
 using UnityEngine;
 using System.Collections.Generic;
-using com.zalrotor.airong.log;
 using com.zalrotor.domain.domain.ads.model;
 
 namespace com.zalrotor.domain.domain.ads {

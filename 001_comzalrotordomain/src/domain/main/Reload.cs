@@ -1,4 +1,3 @@
-using com.zalrotor.domain.domain.customization;
 using com.zalrotor.domain.domain.maskavo;
 using com.zalrotor.domain.domain.remoting;
 using UnityEngine;

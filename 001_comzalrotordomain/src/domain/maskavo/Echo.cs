@@ -3,7 +3,6 @@ using com.zalrotor.airong.utils;
 using com.zalrotor.airong.threads;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.remoting;
-using com.zalrotor.domain.domain.marketing;
 
 namespace com.zalrotor.domain.domain.maskavo {
 	public class Echo {

@@ -3,7 +3,6 @@ using com.zalrotor.airong.utils;
 using UnityEngine;
 using System;
 using com.zalrotor.domain.domain.dictio;
-using com.zalrotor.domain.domain.km;
 using com.zalrotor.domain.domain.main;
 
 namespace com.zalrotor.domain.domain.maskavo {

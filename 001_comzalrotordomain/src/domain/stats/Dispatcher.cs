@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using com.zalrotor.airong.threads;
 using com.zalrotor.airong.utils;
-using com.zalrotor.domain.domain.error;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.maskavo;
 using com.zalrotor.domain.remoting;

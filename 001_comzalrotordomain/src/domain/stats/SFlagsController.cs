@@ -7,10 +7,8 @@
 
 using System;
 using System.Collections.Generic;
-using com.zalrotor.airong.responders;
 using com.zalrotor.domain.domain.remoting;
 using com.zalrotor.domain.remoting;
-using com.zalrotor.airong.collections;
 using com.zalrotor.airong.utils;
 using Debug = UnityEngine.Debug;
 

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using com.zalrotor.domain.domain.games;
-using com.zalrotor.domain.domain.infrastructure;
 
 namespace com.zalrotor.domain.domain.stats
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using com.zalrotor.airong.body;
 using com.zalrotor.airong.error;
 using com.zalrotor.airong.threads;
 using com.zalrotor.airong.utils;

@@ -7,7 +7,6 @@
  */
 using System;
 using System.Runtime.InteropServices;
-using com.zalrotor.domain.store;
 using UnityEngine;
 using UnityEngine.iOS;
 using com.zalrotor.airong.threads;

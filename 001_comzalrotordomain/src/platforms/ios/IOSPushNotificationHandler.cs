@@ -6,8 +6,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.iOS;
-using com.zalrotor.domain.store;
-using com.zalrotor.airong.network.rest;
 using com.zalrotor.domain.domain.store;
 
 namespace com.zalrotor.domain.platforms.ios {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using com.zalrotor.domain.controllers;
 using com.zalrotor.domain.asset;
-using com.zalrotor.core.text;
 using com.zalrotor.airong.utils;
 using com.zalrotor.airong.utils.view;
 

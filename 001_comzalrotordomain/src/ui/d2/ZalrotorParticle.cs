@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using com.zalrotor.airong.utils.view;
 using com.zalrotor.domain.asset;
-using com.zalrotor.domain.events;
 using com.zalrotor.domain.extensions;
-using com.zalrotor.domain.transitions;
 using UnityEngine;
 
 namespace com.zalrotor.domain.ui.d2

@@ -1,8 +1,6 @@
 using com.zalrotor.airong.utils;
 using com.zalrotor.domain.asset;
 using com.zalrotor.domain.controllers;
-using com.zalrotor.domain.events;
-using com.zalrotor.domain.transitions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -25,7 +25,7 @@ namespace com.main.ui.ranking
             this.mCharacterPostion = base.TransformChildGetComponent<Transform>(base.transform, "Character");
             this.mClose = base.TransformChildAddComponent<ZalrotorButton>(base.transform, "BackgroundColor");
             this.mClose.AddClickEvent(new UnityEngine.Events.UnityAction(this.OnClose),
-                    ZalrotorButton.FeedbackEventTypes.WITH_FEEDBACK_COLOR, 0f, 0f);
+                    ZalrotorButton.FeedbackEventTypes.FADE, 0f, 0f);
             this.mClose.Enable(true, 0.8f);
         }
 

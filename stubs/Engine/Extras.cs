@@ -1,0 +1,252 @@
+// Stand-in for the rest of UnityEngine that the framework calls: asset bundles (a bundle is a zip
+// of files laid out as the Resources folder is), UnityWebRequest and WWW over HTTP, Caching,
+// Hash128, JsonUtility (System.Text.Json over public fields), particles, scenes, attributes, and
+// the Android and iOS bridges, which this desktop host does not have: their calls are logged and
+// answer nothing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
+
+    public struct Hash128
+    {
+        readonly string mValue;
+        Hash128(string v) { mValue = v; }
+        public static Hash128 Parse(string s) => new Hash128(s);
+        public bool isValid => !string.IsNullOrEmpty(mValue);
+        public override string ToString() => mValue ?? "";
+    }
+
+    public static class Caching
+    {
+        internal static readonly HashSet<string> sCached = new HashSet<string>();
+        public static bool ready => true;
+        public static bool IsVersionCached(string url, Hash128 hash) => sCached.Contains(url + "#" + hash);
+        public static bool ClearCache() { sCached.Clear(); return true; }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset => allAssets.FirstOrDefault();
+        public Object[] allAssets { get; internal set; } = new Object[0];
+    }
+
+    /// <summary>A zip whose entries are assets as the Resources folder holds them, named by file.</summary>
+    public class AssetBundle : Object
+    {
+        readonly string mFolder;
+        AssetBundle(string folder) { mFolder = folder; }
+
+        internal static AssetBundle FromBytes(byte[] zip)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "bundle-" + Guid.NewGuid().ToString("N"));
+            using (var archive = new ZipArchive(new MemoryStream(zip))) archive.ExtractToDirectory(folder);
+            return new AssetBundle(folder);
+        }
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? FromBytes(File.ReadAllBytes(path)) : null;
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+            r.Complete();
+            return r;
+        }
+
+        T[] All<T>(string name) where T : Object
+        {
+            var old = EngineHost.ResourcesPath;
+            EngineHost.ResourcesPath = mFolder;
+            try { return name == null ? Resources.LoadAll<T>("") : Resources.LoadAll<T>("").Where(a => a.name == Path.GetFileNameWithoutExtension(name)).ToArray(); }
+            finally { EngineHost.ResourcesPath = old; }
+        }
+        public string[] GetAllAssetNames() => Directory.EnumerateFiles(mFolder, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(mFolder, f).ToLowerInvariant()).ToArray();
+        public bool Contains(string name) => GetAllAssetNames().Any(n => Path.GetFileNameWithoutExtension(n) == name.ToLowerInvariant() || n == name.ToLowerInvariant());
+        public T LoadAsset<T>(string name) where T : Object => All<T>(name).FirstOrDefault();
+        public Object LoadAsset(string name) => All<Object>(name).FirstOrDefault();
+        public T[] LoadAllAssets<T>() where T : Object => All<T>(null);
+        public T[] LoadAssetWithSubAssets<T>(string name) where T : Object => All<T>(name);
+        public AssetBundleRequest LoadAssetAsync(string name) { var r = new AssetBundleRequest { allAssets = All<Object>(name) }; r.Complete(); return r; }
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name, Type type)
+        {
+            var r = new AssetBundleRequest { allAssets = All<Object>(name).Where(type.IsInstanceOfType).ToArray() };
+            r.Complete();
+            return r;
+        }
+        public string[] GetAllScenePaths() => new string[0];
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+
+    /// <summary>WWW: an HTTP GET whose texture and text are there once isDone.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient sHttp = new HttpClient();
+        byte[] mBytes;
+        public WWW(string url)
+        {
+            this.url = url;
+            sHttp.GetByteArrayAsync(url).ContinueWith(t =>
+            {
+                if (t.IsFaulted) error = t.Exception.GetBaseException().Message; else mBytes = t.Result;
+                isDone = true;
+            });
+        }
+        public string url { get; }
+        public volatile bool isDone;
+        public string error { get; private set; }
+        public byte[] bytes => mBytes;
+        public string text => mBytes == null ? null : System.Text.Encoding.UTF8.GetString(mBytes);
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(mBytes); return t; } }
+        public override bool keepWaiting => !isDone;
+        public void Dispose() { }
+    }
+
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions sOptions = new JsonSerializerOptions { IncludeFields = true };
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, sOptions);
+        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, sOptions);
+        public static string ToJson(object o) => JsonSerializer.Serialize(o, o.GetType(), sOptions);
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct Particle { public Vector3 position { get; set; } public Vector3 velocity { get; set; } }
+        public struct MainModule
+        {
+            internal ParticleSystem mSystem;
+            public bool loop { get => mSystem.mLoop; set => mSystem.mLoop = value; }
+            public int maxParticles { get => mSystem.mMax; set => mSystem.mMax = value; }
+        }
+        internal bool mLoop = true;
+        internal int mMax = 1000;
+        public MainModule main => new MainModule { mSystem = this };
+        public bool isPlaying { get; private set; }
+        public int particleCount => 0;
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Clear() { }
+        public bool IsAlive(bool withChildren = true) => isPlaying;
+        public int GetParticles(Particle[] particles) => 0;
+        public void SetParticles(Particle[] particles, int size) { }
+    }
+
+    /// <summary>The Android bridge: there is no Java VM here, so calls are logged and answer nothing.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        protected readonly string mClass;
+        public AndroidJavaObject(string className, params object[] args) { mClass = className; }
+        public void Call(string method, params object[] args) => Debug.Log("[android] " + mClass + "." + method + " (no device)");
+        public T Call<T>(string method, params object[] args) { Call(method, args); return default; }
+        public void CallStatic(string method, params object[] args) => Call(method, args);
+        public T CallStatic<T>(string method, params object[] args) => Call<T>(method, args);
+        public T Get<T>(string field) => default;
+        public T GetStatic<T>(string field) => default;
+        public void Set<T>(string field, T value) { }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene { public string name => "Main"; }
+    public static class SceneManager
+    {
+        public static event Events.UnityAction<Scene, Scene> activeSceneChanged;
+        public static Scene GetActiveScene() => default;
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler { public byte[] data { get; internal set; } public string text => data == null ? null : System.Text.Encoding.UTF8.GetString(data); }
+    public class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        public static AssetBundle GetContent(UnityWebRequest www) => www.downloadHandler.data == null ? null : AssetBundle.FromBytes(www.downloadHandler.data);
+    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
+
+    /// <summary>An HTTP GET; an asset-bundle request also marks its version as cached.</summary>
+    public class UnityWebRequest : IDisposable
+    {
+        static readonly HttpClient sHttp = new HttpClient();
+        readonly string mCacheKey;
+        public UnityWebRequest(string url) { this.url = url; }
+        UnityWebRequest(string url, string cacheKey) : this(url) { mCacheKey = cacheKey; downloadHandler = new DownloadHandlerAssetBundle(); }
+        public static UnityWebRequest Get(string url) => new UnityWebRequest(url) { downloadHandler = new DownloadHandler() };
+        public static UnityWebRequest GetAssetBundle(string url, Hash128 hash, uint crc) => new UnityWebRequest(url, url + "#" + hash);
+        public string url { get; }
+        public int timeout { get; set; }
+        public bool disposeDownloadHandlerOnDispose { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public volatile bool mDone;
+        public bool isDone => mDone;
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
+        public string error { get; private set; }
+        public long responseCode { get; private set; }
+        public float downloadProgress => mDone ? 1 : 0;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var op = new UnityWebRequestAsyncOperation();
+            var http = timeout > 0 ? new HttpClient { Timeout = TimeSpan.FromSeconds(timeout) } : sHttp;
+            http.GetAsync(url).ContinueWith(async t =>
+            {
+                try
+                {
+                    var r = t.Result;
+                    responseCode = (long)r.StatusCode;
+                    downloadHandler.data = await r.Content.ReadAsByteArrayAsync();
+                    if (!r.IsSuccessStatusCode) { isHttpError = true; error = "HTTP/1.1 " + responseCode; }
+                    else if (mCacheKey != null) lock (Caching.sCached) Caching.sCached.Add(mCacheKey);
+                }
+                catch (Exception e) { isNetworkError = true; error = e.GetBaseException().Message; }
+                mDone = true;
+                EngineHost.Post(op.Complete);
+            });
+            return op;
+        }
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    public enum DeviceGeneration { Unknown = 0, iPhoneX = 44, iPhoneUnknown = 10001 }
+    [Flags] public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+
+    /// <summary>The iOS bridge: this host is no iPhone.</summary>
+    public static class Device
+    {
+        public static string systemVersion => "";
+        public static DeviceGeneration generation => DeviceGeneration.Unknown;
+        public static bool RequestStoreReview() => false;
+    }
+    public static class NotificationServices
+    {
+        public static byte[] deviceToken => null;
+        public static void RegisterForNotifications(NotificationType types) { }
+        public static void RegisterForNotifications(NotificationType types, bool registerForRemote) { }
+        public static void ClearLocalNotifications() { }
+        public static void ClearRemoteNotifications() { }
+    }
+}
