@@ -115,6 +115,7 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1;
         public TextAnchor anchor { get; set; }
+        public override string ToString() => "text=\"" + text + "\"";
     }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }

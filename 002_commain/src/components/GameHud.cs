@@ -35,7 +35,7 @@ namespace com.main.components
 
             var exitBt = TransformChildAddComponent<ZalrotorButton>(this, "ButtonExit");
             exitBt.AddClickEvent(ExitHandler, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
-            exitBt.Enable(reactivateTime: 0.5f);
+            exitBt.Enable(true, 0.5f);
         }
 
         private void ExitHandler()

@@ -28,8 +28,8 @@ namespace com.main.engine
 
         public void disconnect()
         {
-            socket?.Disconnect();
             disconnected = true;
+            socket?.Disconnect();
             reset();
         }
 
@@ -98,7 +98,7 @@ namespace com.main.engine
             socket = new Socket(this);
         }
 
-        public string host => "203.0.113.10";
+        public string host => Environment.GetEnvironmentVariable("THUNDER_HOST") ?? "203.0.113.10";
 
         public int port
         {
@@ -127,7 +127,7 @@ namespace com.main.engine
         public void notifyDisconnected()
         {
             Utils.print("DISCONNECTED");
-            socket?.Connect(false);
+            if (!disconnected) socket?.Connect(false);
         }
 
         public void notifyFailed()
