@@ -119,19 +119,22 @@ namespace UnityEngine
         {
             bool now = go.activeInHierarchy;
             if (was == now) return;
-            Walk(go.transform, now);
+            Walk(go.transform, now, true);
         }
 
-        static void Walk(Transform t, bool active)
+        /// <summary>Wakes or puts to sleep an object whose activity changed, and its active children.</summary>
+        static void Walk(Transform t, bool active, bool root = false)
         {
             var go = t.gameObject;
-            if (!go.mActiveSelf) return;
+            if (!root && !go.mActiveSelf) return;
             foreach (var b in go.mComponents.OfType<MonoBehaviour>().ToList())
             {
                 if (b.mDestroyed) continue;
                 if (active) { Awake(b); Enable(b); }
                 else { Disable(b); b.StopAllCoroutines(); }
             }
+            // A body leaves the simulation with its object, and comes back at rest.
+            if (!active) foreach (var body in go.GetComponents<Rigidbody2D>()) body.velocity = Vector2.zero;
             foreach (var c in t.mChildren.ToList()) Walk(c, active);
         }
 
@@ -167,7 +170,7 @@ namespace UnityEngine
                 root.transform.SetParent(parent, worldStays);
                 root.mActiveSelf = src.mActiveSelf;
             }
-            if (root.activeInHierarchy) Walk(root.transform, true);
+            if (root.activeInHierarchy) Walk(root.transform, true, true);
             return root;
         }
 

@@ -46,6 +46,9 @@ namespace Thunder.Tests
             lock (Log) Log.Clear();
             UnityPlayer.Program.BuildScene();
             Frames(1);
+            // One program builds one scene: point the game's singleton at this scene's camera.
+            typeof(com.main.controllers.CharacterController).GetField("mCameraMoviment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(com.main.controllers.CharacterController.ME, Camera.main.GetComponent<com.main.moviment.CameraMoviment>());
         }
 
         public static void Frames(int n)
@@ -79,7 +82,8 @@ namespace Thunder.Tests
         {
             Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = name;
             Click("ButtonPlay");
-            Assert.True(Until(() => com.main.components.GameHud.ME != null), "the round did not begin");
+            Assert.True(Until(() => com.main.components.GameHud.ME != null), "the round did not begin: " + string.Join("\n", Log));
+            Assert.True(Until(() => com.main.player.Player.ME.playerWeapon.weapon != null), "no weapon from the server");
         }
     }
 

@@ -118,7 +118,7 @@ namespace com.main.moviment
             {
                 this.mCircle.gameObject.SetActive(this.IsUsing);
                 this.mOuterCircle.gameObject.SetActive(this.IsUsing);
-                if (!this.IsUsing)
+                if (this.IsUsing)
                 {
                     this.OnJoystickBegin.Invoke();
                 }
