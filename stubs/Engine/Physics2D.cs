@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics, as far as the game needs it: bodies move by their velocity,
-// every collider is an axis-aligned box in world space, triggers enter and exit between
+// every collider is a box, taken as the axis-aligned box around it in world space, triggers enter and exit between
 // overlapping colliders when one side has a body, layers can ignore each other, and rays hit boxes.
 using System;
 using System.Collections.Generic;
@@ -39,12 +39,19 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         /// <summary>The box in local units, before the transform's scale.</summary>
         internal virtual Vector2 LocalSize => Vector2.one;
+        /// <summary>The world box around the collider's box as its transform turns and scales it.</summary>
         public Bounds bounds
         {
             get
             {
-                var s = transform.lossyScale;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(LocalSize.x * s.x), Math.Abs(LocalSize.y * s.y)));
+                Vector2 half = LocalSize / 2, min = new Vector2(float.MaxValue, float.MaxValue), max = -min;
+                foreach (var corner in new[] { new Vector2(-1, -1), new Vector2(-1, 1), new Vector2(1, -1), new Vector2(1, 1) })
+                {
+                    Vector2 p = transform.TransformPoint(offset + corner * half);
+                    min = new Vector2(Math.Min(min.x, p.x), Math.Min(min.y, p.y));
+                    max = new Vector2(Math.Max(max.x, p.x), Math.Max(max.y, p.y));
+                }
+                return new Bounds((min + max) / 2, max - min);
             }
         }
         public bool OverlapPoint(Vector2 p) { var b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }

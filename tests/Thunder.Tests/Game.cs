@@ -49,6 +49,8 @@ namespace Thunder.Tests
             // One program builds one scene: point the game's singleton at this scene's camera.
             typeof(com.main.controllers.CharacterController).GetField("mCameraMoviment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(com.main.controllers.CharacterController.ME, Camera.main.GetComponent<com.main.moviment.CameraMoviment>());
+            com.main.controllers.CharacterController.ME.ResetAll();
+            com.main.controllers.MapController.ME.ResetAll();
         }
 
         public static void Frames(int n)
@@ -100,7 +102,7 @@ namespace Thunder.Tests
         }
 
         public bool Received(string text) { lock (mLog) return mLog.Any(l => l.StartsWith("<") && l.Contains(text)); }
-        public bool Logged(string text) { lock (mLog) return mLog.Any(l => l.Contains(text)); }
+        public int Count(string text) { lock (mLog) return mLog.Count(l => l.StartsWith("<") && l.Contains(text)); }
 
         /// <summary>The game leaves first: a server that drops it mid-round sends it reconnecting (EngineController.notifyDisconnected).</summary>
         public void Dispose()

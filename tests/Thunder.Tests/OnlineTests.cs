@@ -62,7 +62,7 @@ namespace Thunder.Tests
                 Assert.Null(Game.Find("StartMenu(Clone)"));
                 Assert.True(Game.Logged("plays gameplay1 (loop)"));
                 Assert.True(Game.Logged("plays roundbegin1"));
-                Assert.NotNull(Player.ME.playerWeapon.weapon);
+                Assert.True(Game.Until(() => Player.ME.playerWeapon.weapon != null));
             }
         }
 

@@ -167,12 +167,187 @@ namespace Thunder.Tests
                 var entry = Object.FindObjectsOfType<KillFeed>().Single(k => k.isUsing());
                 Assert.Equal("Bob", entry.transform.Find("Killer").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.True(Game.Until(() => online.Received("KILLER: 77 KILLED " + Player.ME.pid)));
+                Game.Seconds(5.6f);
+                Assert.True(Game.Until(() => online.Count("KILLER: 77 KILLED " + Player.ME.pid) == 2), "the dead player reports again");
 
                 Assert.Contains("respawned", online.Server.Command("p " + Player.ME.pid + " 500 500 4"));
                 Assert.True(Game.Until(() => !Player.ME.isDead));
                 Assert.Equal(1f, bar.localScale.x, 3);
                 Assert.Equal(new Vector2(5, 5), (Vector2)Player.ME.transform.position);
                 Assert.NotNull(Player.ME.playerWeapon.weapon);
+            }
+        }
+    
+        [Fact]
+        public void A_weapon_on_the_ground_shows_the_button_and_is_swapped_for_the_held_one()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var held = Player.ME.playerWeapon.weapon;
+                Player.ME.transform.position = new Vector3(30, 0, 0);
+                online.Server.Command("wr 6 3000 0");
+                Assert.True(Game.Until(() => Game.Find("ButtonWeapon") != null));
+                var ak = Player.ME.playerWeapon.weaponToPickUp;
+                Assert.Equal(6, ak.id);
+
+                Game.Click("ButtonWeapon");
+                Game.Seconds(0.2f);
+
+                Assert.Same(ak, Player.ME.playerWeapon.weapon);
+                Assert.Same(Player.ME.transform.Find("WeaponParent"), ak.transform.parent);
+                Assert.Null(held.character);
+                Assert.Null(held.transform.parent);
+                Assert.True(Game.Until(() => online.Received("PICKUP True") && online.Received("PICKUP False")));
+            }
+        }
+
+        [Fact]
+        public void Other_players_are_created_moved_armed_killed_respawned_and_removed_by_the_server()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var bob = Other(77, "Bob", new Vector2(5, 5));
+                Assert.Equal("Bob", bob.transform.Find("TextName").GetComponent<TextMesh>().text);
+
+                Server(new PlayerMoved(700, 500, -1), 77);
+                Game.Seconds(0.3f);
+                Assert.Equal(new Vector2(7, 5), (Vector2)bob.transform.position);
+
+                Server(new InitialWeaponPosition(-1, Rid, 300, 1000, 1000, 3), -1);
+                var sword = MapController.ME.GetWeaponByUniqueId(300);
+                Assert.Equal(new Vector2(10, 10), (Vector2)sword.transform.position);
+                Server(new WeaponPickupDrop(300, 700, 500, 3, true), 77);
+                Assert.Same(bob, sword.character);
+                Server(new WeaponPickupDrop(300, 100, 200, 3, false), 77);
+                Assert.Null(sword.character);
+                Assert.Equal(new Vector2(1, 2), (Vector2)sword.transform.position);
+
+                Server(new PlayerKilled(Player.ME.pid), 77);
+                Game.Frames(2);
+                Assert.True(bob.isDead);
+                Assert.Equal("Death", bob.GetComponent<Animator>().currentState);
+                Server(new PlayerRespawn(0, 0, 5, 301), 77);
+                Assert.False(bob.isDead);
+                Assert.Equal(5, bob.characterWeapon.weapon.id);
+
+                Server(new PlayerUnregister(), 77);
+                Game.Frames(1);
+                Assert.True(bob == null);
+            }
+        }
+
+        [Fact]
+        public void Each_death_adds_a_feed_entry_that_moves_up_and_fades_as_others_arrive()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                Other(77, "Bob", new Vector2(5, 5));
+                Other(78, "Carl", new Vector2(-5, 5));
+
+                Server(new PlayerKilled(Player.ME.pid), 77);
+                Server(new PlayerKilled(77), 78);
+                Server(new PlayerKilled(78), 77);
+                Game.Seconds(0.6f);
+
+                var entries = Object.FindObjectsOfType<KillFeed>().Where(k => k.isUsing()).OrderBy(k => k.rectTransform.anchoredPosition.y).ToList();
+                Assert.Equal(new[] { 15f, 45f, 75f }, entries.Select(e => (float)System.Math.Round(e.rectTransform.anchoredPosition.y, 2)));
+                Assert.Equal(new[] { 1f, 0.75f, 0.5f }, entries.Select(e => (float)System.Math.Round(e.GetComponent<CanvasGroup>().alpha, 2)));
+                Assert.Equal("Carl", entries[0].transform.Find("Killer").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal("Bob", entries[0].transform.Find("Killed").GetComponent<UnityEngine.UI.Text>().text);
+            }
+        }
+
+        [Fact]
+        public void The_scoreboard_shows_the_top_five_the_own_line_and_weapon_and_tapping_it_leaves()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var me = Player.ME.pid;
+                online.Server.Command($"b 1|A|9|0;2|B|8|1;3|C|7|2;4|D|6|3;5|E|5|4;{me}|Alice|1|7");
+                Assert.True(Game.Until(() => Game.Find("Ranking") != null));
+
+                string Text(string path) => Game.Find("Ranking/" + path).GetComponent<UnityEngine.UI.Text>().text;
+                Assert.Equal("A", Text("Shart/0/Name"));
+                Assert.Equal("#5", Text("Shart/4/Position"));
+                Assert.Equal("5", Text("Shart/4/Kills"));
+                Assert.Equal("Alice", Text("Score/Name"));
+                Assert.Equal("7", Text("Score/Deaths"));
+                Assert.Equal("#06", Text("ScorePosition"));
+                Assert.Equal(com.main.utils.WeaponUtils.GetWeaponSpriteName(Player.ME.playerWeapon.weapon.id), Game.Find("Ranking/Character/Weapon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+                Assert.NotNull(Game.Find("Ranking/Character/Character" + Player.ME.skin + "(Clone)"));
+
+                Game.Click("BackgroundColor");
+                Game.Frames(2);
+                Assert.NotNull(StartMenu.ME);
+                Assert.Null(GameHud.ME);
+            }
+        }
+
+        [Fact]
+        public void The_bazooka_laser_shows_while_aiming_and_hides_after()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var bazooka = Arm(Player.ME.pid, 7);
+                var laser = bazooka.transform.Find("Laser(Clone)").gameObject;
+                Assert.False(laser.activeSelf);
+
+                Drag(new Vector2(900, 360), new Vector2(900, 460), 3);
+                Assert.True(laser.activeSelf);
+                Release();
+                Assert.False(laser.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void A_melee_weapon_of_another_player_hurts_only_while_it_swings()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                Player.ME.transform.position = Vector3.zero;
+                Player.ME.playerWeapon.DropWeapon();
+                var bar = Player.ME.transform.Find("HeathPanel(Clone)/HeathBar");
+                Other(77, "Bob", new Vector2(0, -5));
+                Arm(77, 1);
+                Game.Seconds(0.1f);
+                Assert.Equal(1f, bar.localScale.x, 3);
+
+                Server(new PlayerAttacked(0), 77);
+                Game.Seconds(0.5f);
+                Assert.Equal(0.4f, bar.localScale.x, 3);
+            }
+        }
+
+        [Fact]
+        public void Sound_volume_falls_with_distance_from_the_player()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var near = new GameObject("near");
+                near.transform.position = Player.ME.transform.position + new Vector3(22.5f, 0, 0);
+                var far = new GameObject("far");
+                far.transform.position = Player.ME.transform.position + new Vector3(31f, 0, 0);
+                var clip = com.main.utils.ThunderAssetController.GetAudioClip("hit1");
+
+                com.main.utils.ThunderSoundController.MEE.PlayFx(near, clip);
+                Assert.True(Game.Logged("plays hit1 volume 0.50"));
+                lock (Game.Log) Game.Log.Clear();
+                com.main.utils.ThunderSoundController.MEE.PlayFx(far, clip);
+                Assert.False(Game.Logged("plays hit1"));
             }
         }
     }
