@@ -319,6 +319,9 @@ namespace Thunder.Tests
                 Player.ME.transform.position = Vector3.zero;
                 Player.ME.playerWeapon.DropWeapon();
                 var bar = Player.ME.transform.Find("HeathPanel(Clone)/HeathBar");
+                // Carl's bat touches Alice but does not swing; Bob's swings into her.
+                Other(78, "Carl", new Vector2(0, -3));
+                Arm(78, 1);
                 Other(77, "Bob", new Vector2(0, -5));
                 Arm(77, 1);
                 Game.Seconds(0.1f);
