@@ -353,5 +353,24 @@ namespace Thunder.Tests
                 Assert.False(Game.Logged("plays hit1"));
             }
         }
+    
+        [Fact]
+        public void A_bazooka_holder_who_dropped_it_still_dies_into_the_feed()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                var bob = Other(77, "Bob", new Vector2(5, 5));
+                var bazooka = Arm(77, 7);
+
+                // Bob's own game drops the weapon as he dies, then reports the kill.
+                Server(new WeaponPickupDrop((short)bazooka.uniqueId, 500, 500, 7, false), 77);
+                Server(new PlayerKilled(Player.ME.pid), 77);
+
+                Assert.False(bob.GetComponent<BoxCollider2D>().enabled);
+                Assert.Single(Object.FindObjectsOfType<KillFeed>(), k => k.isUsing());
+            }
+        }
     }
 }

@@ -55,8 +55,9 @@ namespace com.main.weapons.ranged
 
         public override void OnDropWeapon()
         {
-            // This must run before base.OnDropWeapon, which sets character to null.
-            if (character.isPlayer)
+            // This must run before base.OnDropWeapon, which sets character to null; a weapon
+            // already on the ground has no character.
+            if (character != null && character.isPlayer)
             {
                 var joystick = JoystickController.ME.GetJoystickByType(JoystickController.JoystickType.ATTACK);
                 joystick.OnJoystickBegin.RemoveListener(ShowLaser);
