@@ -72,7 +72,6 @@ namespace DG.Tweening
 
         public override float Duration() => mDuration;
         public Sequence Append(Tween t) => Insert(mDuration, t);
-        public Sequence Join(Tween t) => Insert(mParts.LastOrDefault(p => p.tween != null)?.at ?? 0, t);
         public Sequence Insert(float at, Tween t)
         {
             if (t == null) return this;
@@ -81,9 +80,7 @@ namespace DG.Tweening
             mDuration = Math.Max(mDuration, at + t.Duration());
             return this;
         }
-        public Sequence AppendCallback(TweenCallback cb) => InsertCallback(mDuration, cb);
-        public Sequence InsertCallback(float at, TweenCallback cb) { mParts.Add(new Part { at = at, callback = cb }); mDuration = Math.Max(mDuration, at); return this; }
-        public Sequence AppendInterval(float t) { mDuration += t; return this; }
+        public Sequence AppendCallback(TweenCallback cb) { mParts.Add(new Part { at = mDuration, callback = cb }); return this; }
 
         internal override void Apply(float time)
         {

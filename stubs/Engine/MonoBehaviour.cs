@@ -51,12 +51,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => !mPredicate();
-    }
     public class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> mPredicate;

@@ -110,7 +110,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
         public bool CompareTag(string t) => tag == t;
-        public void SendMessage(string method) { foreach (var c in mComponents.OfType<MonoBehaviour>().ToList()) EngineHost.Send(c, method); }
 
         public static GameObject Find(string path)
         {
@@ -120,7 +119,6 @@ namespace UnityEngine
         }
         public static GameObject FindWithTag(string tag) => EngineHost.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
 
@@ -140,7 +138,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
-        public void SendMessage(string method) => gameObject.SendMessage(method);
     }
 
     public class Behaviour : Component
@@ -211,7 +208,6 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
         public void Rotate(Vector3 e) => Rotate(e.x, e.y, e.z);
-        public void LookAt(Transform t) { }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -242,8 +238,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public void DetachChildren() { foreach (var c in mChildren.ToList()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) => this == p || (mParent != null && mParent.IsChildOf(p));
 
         public new T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -280,7 +274,5 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        public enum Axis { Horizontal, Vertical }
     }
 }

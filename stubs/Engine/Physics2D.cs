@@ -29,7 +29,6 @@ namespace UnityEngine
             if (bodyType != RigidbodyType2D.Dynamic) return;
             velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
-        public void MovePosition(Vector2 p) => position = p;
     }
 
     public class Collider2D : Behaviour
@@ -54,7 +53,6 @@ namespace UnityEngine
                 return new Bounds((min + max) / 2, max - min);
             }
         }
-        public bool OverlapPoint(Vector2 p) { var b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -74,12 +72,6 @@ namespace UnityEngine
                 return sprite == null ? Vector2.one : (Vector2)sprite.bounds.size;
             }
         }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector2 LocalSize => new Vector2(radius * 2, radius * 2);
     }
 
     public struct RaycastHit2D
@@ -113,14 +105,15 @@ namespace UnityEngine
         /// <summary>One physics step: move the bodies, then send trigger enter and exit.</summary>
         internal static void Simulate(float dt)
         {
-            foreach (var body in EngineHost.AllComponents().OfType<Rigidbody2D>().Where(b => b.simulated && b.gameObject.activeInHierarchy).ToList())
+            var components = EngineHost.AllComponents().ToList();
+            foreach (var body in components.OfType<Rigidbody2D>().Where(b => b.simulated && b.gameObject.activeInHierarchy))
             {
                 if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity += gravity * body.gravityScale * dt;
                 if (body.bodyType != RigidbodyType2D.Static && body.velocity != Vector2.zero)
                     body.transform.position += (Vector3)(body.velocity * dt);
             }
 
-            var cols = Colliders();
+            var cols = components.OfType<Collider2D>().Where(c => c.isActiveAndEnabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
@@ -184,14 +177,5 @@ namespace UnityEngine
             }
             return best;
         }
-
-        public static Collider2D OverlapPoint(Vector2 p) => Colliders().FirstOrDefault(c => c.OverlapPoint(p));
     }
-
-    public class Physics
-    {
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default; return false; }
-    }
-    public struct Ray { public Vector3 origin, direction; public Ray(Vector3 o, Vector3 d) { origin = o; direction = d; } }
-    public struct RaycastHit { public Transform transform => null; }
 }

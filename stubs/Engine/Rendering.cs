@@ -236,10 +236,6 @@ namespace UnityEngine
             mStartedAt = Time.time; mPaused = false;
             EngineHost.Log("[audio] plays " + clip.name + (loop ? " (loop)" : "") + " volume " + volume.ToString("0.00"));
         }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f)
-        {
-            if (c != null) EngineHost.Log("[audio] plays " + c.name + " volume " + (volume * volumeScale).ToString("0.00"));
-        }
         public void PlayDelayed(float delay) { Play(); mStartedAt += delay; }
         public void Stop() { mStartedAt = -1; mPaused = false; }
         public void Pause() => mPaused = true;

@@ -55,7 +55,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) => sKeysDown.Contains(k);
         public static bool GetKey(KeyCode k) => sKeysDown.Contains(k);
         public static bool GetKeyUp(KeyCode k) => false;
-        public static bool anyKeyDown => sKeysDown.Count > 0 || sDown;
         public static bool multiTouchEnabled { get; set; }
         public static int touchCount => sHeld || sUp ? 1 : 0;
         public static Touch GetTouch(int i)

@@ -142,7 +142,6 @@ namespace UnityEngine.UI
         public Canvas canvas => GetComponentInParent<Canvas>();
         public void SetNativeSize() { }
         public void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
     public class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
 
@@ -237,11 +236,9 @@ namespace UnityEngine.UI
         bool mIsOn;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public Graphic graphic { get; set; }
-        public ToggleGroup group { get; set; }
         public bool isOn { get => mIsOn; set { if (mIsOn == value) return; mIsOn = value; onValueChanged.Invoke(value); } }
         public void OnPointerClick(PointerEventData e) { if (IsInteractable()) isOn = !isOn; }
     }
-    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff { get; set; } }
 
     public class InputField : Selectable
     {
