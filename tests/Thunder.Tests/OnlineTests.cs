@@ -95,6 +95,43 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void The_failure_popup_closes_each_time_and_a_later_try_enters_the_round()
+        {
+            // Registration answers twice, but nothing listens on the room's port.
+            var http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:8080/");
+            http.Start();
+            new Thread(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    var ctx = http.GetContext();
+                    var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
+                    ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+                    ctx.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            Game.Boot();
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(Game.Until(() => Game.Find("ButtonPlay").GetComponent<ZalrotorButton>().IsEnabled));
+                Game.Click("ButtonPlay");
+                Assert.True(Game.Until(() => Game.Find("ButtonClose") != null), "no failure popup, try " + (i + 1));
+                Game.Seconds(1);
+                Game.Click("ButtonClose");
+                Assert.Null(Game.Find("ConnectingPopup(Clone)"));
+            }
+            http.Close();
+
+            using (var online = new Online())
+            {
+                Game.Seconds(1);
+                Game.Click("ButtonPlay");
+                Assert.True(Game.Until(() => GameHud.ME != null), "the round did not begin");
+            }
+        }
+
+        [Fact]
         public void The_connecting_popup_animates_its_text()
         {
             Game.Boot();

@@ -204,6 +204,31 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void A_second_weapon_is_picked_up_like_the_first()
+        {
+            using (var online = new Online())
+            {
+                Game.Boot();
+                Game.Join("Alice");
+                Player.ME.transform.position = new Vector3(30, 0, 0);
+                online.Server.Command("wr 6 3000 0");
+                Assert.True(Game.Until(() => Game.Find("ButtonWeapon") != null));
+                Game.Click("ButtonWeapon");
+                Assert.True(Game.Until(() => Player.ME.playerWeapon.weapon?.id == 6));
+
+                Player.ME.transform.position = new Vector3(-30, 0, 0);
+                Game.Seconds(1);
+                online.Server.Command("wr 5 -3000 0");
+                Assert.True(Game.Until(() => Game.Find("ButtonWeapon") != null && Player.ME.playerWeapon.weaponToPickUp?.id == 5));
+                Game.Click("ButtonWeapon");
+                Game.Seconds(0.2f);
+
+                Assert.Equal(5, Player.ME.playerWeapon.weapon.id);
+                Assert.True(Game.Until(() => online.Count("PICKUP True") == 2));
+            }
+        }
+
+        [Fact]
         public void Other_players_are_created_moved_armed_killed_respawned_and_removed_by_the_server()
         {
             using (var online = new Online())

@@ -23,7 +23,7 @@ namespace com.main.components
             mTextConnect = TransformChildAddComponent<ZalrotorText>(this, "Holder/Layout/Text");
             mButtonClose = TransformChildAddComponent<ZalrotorButton>(this, "Holder/Layout/ButtonClose");
             mButtonClose.AddClickEvent(Close, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
-            mButtonClose.Enable();
+            mButtonClose.Enable(true);
             mButtonClose.gameObject.SetActive(false);
 
             ConnectAnim();

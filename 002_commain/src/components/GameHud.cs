@@ -25,7 +25,7 @@ namespace com.main.components
 
             mCollectWeaponButton = TransformChildAddComponent<ZalrotorButton>(this.transform, "ButtonWeapon");
             mCollectWeaponButton.AddClickEvent(CollectWeapon, ZalrotorButton.FeedbackEventTypes.SCALE_XY);
-            mCollectWeaponButton.Enable();
+            mCollectWeaponButton.Enable(true);
             HideCollectWeaponButton();
 
             mGameFeed = TransformChildAddComponent<GameFeed>(transform, "Feed");
