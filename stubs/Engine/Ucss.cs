@@ -244,7 +244,7 @@ namespace ucss.amf
                 case DateTime d: WriteByte(0x08); WriteU29(1); WriteDouble(new DateTimeOffset(d.ToUniversalTime()).ToUnixTimeMilliseconds()); break;
                 case byte[] bytes: WriteByte(0x0C); WriteU29(bytes.Length << 1 | 1); Put(bytes); break;
                 case IExternalizable x:
-                    WriteByte(0x0A); WriteU29(0x07); WriteString3(UCSS.Instance.mapAlias(x.GetType()));
+                    WriteByte(0x0A); WriteU29(0x07); WriteString3(AliasOf(x));
                     x.WriteExternal(this);
                     break;
                 case IDictionary dict:
@@ -303,6 +303,14 @@ namespace ucss.amf
             }
         }
 
+        /// <summary>The alias that an externalizable object travels under, and the object that reads one.</summary>
+        protected virtual string AliasOf(IExternalizable x) => UCSS.Instance.mapAlias(x.GetType());
+        protected virtual IExternalizable CreateExternal(string alias)
+        {
+            if (!UCSS.Instance.TryType(alias, out var type)) throw new InvalidDataException("Unknown alias " + alias);
+            return (IExternalizable)Activator.CreateInstance(type);
+        }
+
         object ReadObject3()
         {
             int h = ReadU29();
@@ -319,8 +327,7 @@ namespace ucss.amf
             }
             if (traits.ext)
             {
-                if (!UCSS.Instance.TryType(traits.alias, out var type)) throw new InvalidDataException("Unknown alias " + traits.alias);
-                var x = (IExternalizable)Activator.CreateInstance(type);
+                var x = CreateExternal(traits.alias);
                 mObjects.Add(x);
                 x.ReadExternal(this);
                 return x;

@@ -44,6 +44,7 @@ namespace com.zalrotor.domain.domain.main
 
             Pinger.ME.start();
             LoginDataSource.ME = factory.createLoginDataSource();
+            ChatDataSource.ME = factory.createChatDataSource();
 
             Utils.listenLog(RemoteLog.ME.listener);
         }

@@ -225,6 +225,7 @@ namespace com.zalrotor.domain.domain.maskavo
                 var reloaded = Reload.tryConsume();
                 this.welcome = welcome;
                 DomainContext.ME.hudServices.notifyWelcome(welcome, wasReplacing || reloaded);
+                LoginDataSource.ME.sendAllQueued();
             } else {
          		if(reply is CredentialDispatchReply) {
                     querying = false;

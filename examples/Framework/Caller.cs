@@ -1,0 +1,147 @@
+// The framework's caller, as a game of the maker's would write it: its profile, its factory and the
+// services that the framework asks for, each the plainest that the framework allows. Caller.start()
+// registers the remote classes and commands, starts the framework and the network.
+using System;
+using com.zalrotor.airong.utils;
+using com.zalrotor.airong.utils.services;
+using com.zalrotor.domain.controllers;
+using com.zalrotor.domain.chat.angie;
+using com.zalrotor.domain.domain.ads;
+using com.zalrotor.domain.domain.ads.dto;
+using com.zalrotor.domain.domain.dictio;
+using com.zalrotor.domain.domain.dumper;
+using com.zalrotor.domain.domain.i18n;
+using com.zalrotor.domain.domain.main;
+using com.zalrotor.domain.domain.maskavo;
+using com.zalrotor.domain.domain.remoting;
+using com.zalrotor.domain.domain.reverse;
+using com.zalrotor.domain.domain.stats;
+using com.zalrotor.domain.domain.zap;
+using com.zalrotor.domain.domain.zappy;
+using com.zalrotor.domain.navigation;
+using com.zalrotor.domain.platforms;
+using com.zalrotor.domain.profiles;
+using com.zalrotor.domain.remoting;
+
+namespace com.example
+{
+    public static class Caller
+    {
+        /// <summary>What the caller does once, at its start.</summary>
+        public static void start()
+        {
+            new ExampleProfile();
+            new ExampleVersions();
+            Utils.PROPS["hid"] = ExampleProfile.hardwareId;
+            RemoteClassRegistry.Register();
+            DomainContext.ME.initiate(new ExampleFactory());
+            RemoteCommands.ME.registerCommands();
+            NetworkController.ME.initiate();
+        }
+    }
+
+    /// <summary>The build: the gateway's address (FRAMEWORK_GATEWAY) and the device's id (FRAMEWORK_HID) are settings.</summary>
+    public class ExampleProfile : BaseProfile
+    {
+        public static string hardwareId => Environment.GetEnvironmentVariable("FRAMEWORK_HID") ?? "example-device";
+
+        public override Platform platform => Platform.UNITY_PLAYER;
+        public override string platformId => "example";
+        public override string uniqueId => hardwareId;
+        public override string endpointAddress => Environment.GetEnvironmentVariable("FRAMEWORK_GATEWAY") ?? "http://127.0.0.1:8090";
+        public override AssetsSource assetsSource => new AssetsSource { address = endpointAddress + "/bundles", name = "example" };
+    }
+
+    public class ExampleFactory : DomainFactory
+    {
+        public NavigatorServices createNavigationServices() => new ExampleNavigator();
+        public Dumper createDumper() => new DefaultDumper();
+        public LocaleManager createLocaleManager() => new ExampleLocales();
+        public MainStats createMainStats() => new ExampleStats();
+        public HudServices createHudServices() => new ExampleHud();
+        public LoginDataSource createLoginDataSource() => new LoginDataSource("login", BaseProfile.ME.endpointAddress + "/gateway");
+        public PlatformCom createPlatformCom() => new ExamplePlatform();
+        public DeliverProblemHandler createDeliverProblemHandler() => new DeliverProblemHandler();
+        public StaticDictio createStaticDictio() => new ExampleDictio();
+        public AdsEngine createAdEngine() => new DummyAdEngine(BaseProfile.ME.platform, null, null);
+        public ChatDataSource createChatDataSource() => new ChatDataSource("chat", BaseProfile.ME.endpointAddress + "/chat");
+
+        public MHello createHello(bool signup, AssociateCredential associate, bool isReplace) => new MHello(signup, associate, isReplace);
+        public string getScreenId() => "example";
+        public string getMobPaymentEnginePayload() => null;
+        public bool shouldDispatchStatsDiffs => true;
+        public void collectReverseStatsMoney(StatsMoney money) => money.collect();
+    }
+
+    /// <summary>Prints every call and what it carries.</summary>
+    public class ExampleHud : HudServices
+    {
+        static void say(string call, params object[] what) => Utils.log("hud." + call + " " + string.Join(" ", what));
+
+        public void notifyNetworkDown() => say("notifyNetworkDown");
+        public void notifyNetworkUp() => say("notifyNetworkUp");
+        public void notifyBlocked(Blocked blocked) => say("notifyBlocked", blocked);
+        public void notifyVersionInfo(VersionInfo vinfo) => say("notifyVersionInfo", "supported=" + vinfo.supported, "latest=" + vinfo.latest);
+        public void notifySignUp(SignUp signUp) => say("notifySignUp", "newPlayerEnabled=" + signUp.newPlayerEnabled, "identities=" + signUp.goodIdentities.Count);
+        public void notifyWelcome(MWelcome welcome, bool reload) => say("notifyWelcome", "pid=" + CredentialsServices.ME.identity.pid, "canReplace=" + welcome.canReplace, "reload=" + reload);
+        public void notifyTimeout(Timeout timeout) => say("notifyTimeout", "pid=" + timeout.identity.pid, "secondsToGo=" + timeout.secondsToGo);
+        public void notifyCredentialDispatchReply(CredentialDispatchReply dispatchReply) => say("notifyCredentialDispatchReply", dispatchReply);
+        public void notifyCredentialVerifyReply(CredentialVerifyReply validateReply, bool promptForReplace, bool willReplace) => say("notifyCredentialVerifyReply", validateReply, "promptForReplace=" + promptForReplace, "willReplace=" + willReplace);
+        public void notifyReverseStats(ReverseStats stats) => say("notifyReverseStats", stats);
+        public void notifyInboxxMessages(InboxxMessages inboxxMessages) => say("notifyInboxxMessages", inboxxMessages);
+        public void notifyError(ErrorDto error) => say("notifyError", error.message);
+        public void updateStats() => say("updateStats");
+        public void addLoader() => say("addLoader");
+        public void removeLoader() => say("removeLoader");
+        public StatsMoney createStatsMoney() => null;
+        public ZapServices createZapServices() => null;
+        public ZappyServices createZappyServices() => null;
+        public void notifyAskRate() => say("notifyAskRate");
+        public void notifyPromptRate() => say("notifyPromptRate");
+        public void notifyWaitingForReply() => say("notifyWaitingForReply");
+        public void notifyReplyCleared() => say("notifyReplyCleared");
+        public void triggerRatingPopup() => say("triggerRatingPopup");
+        public void requestAd() => say("requestAd");
+        public void notifyAdViewAvailable(bool available, AdInfo info) => say("notifyAdViewAvailable", available, info);
+        public AngieClientServices getAngieClientServices() => null;
+    }
+
+    public class ExampleNavigator : NavigatorServices
+    {
+        public override bool downloadingBundles { get; set; }
+        public override void reload() => Utils.log("navigator.reload");
+        public override void load(PrimaryScreen primary) => Primary = primary;
+        public override void triggerLoad(LoaderScreen load) => Loader = load;
+        public override void releaseLoad() => Loader = null;
+        public override void tryReleaseLoad() => Loader = null;
+        protected override void triggerIntern(Invocation invocation) { }
+        protected override void releaseInternSecondary() { }
+        protected override void releaseInternPopup() { }
+    }
+
+    public class ExampleLocales : LocaleManager
+    {
+        public ExampleLocales() : base(Locale.EN_US, Locale.PT_BR, Locale.ES_ES) { }
+        public override Locale resolveVoiceLocale(Locale locale) => locale;
+        public override string resolveVoiceLocaleCode(Locale translationLocale) => translationLocale.code;
+    }
+
+    public class ExampleStats : MainStats
+    {
+        protected override void add(StatsMoneySource source) => money = money == null ? (StatsMoney)source : money.sum(source);
+    }
+
+    public class ExampleDictio : StaticDictio { }
+
+    public class ExamplePlatform : PlatformCom
+    {
+        public override void onReply(string methodName, bool success, string answer) => Utils.log("platform." + methodName + " " + success + " " + answer);
+    }
+
+    public class ExampleVersions : VersionController
+    {
+        public override void initiate() { }
+        public override string ProjectVersion => "1.0.0";
+        public override string AssetVersion => "1";
+    }
+}
