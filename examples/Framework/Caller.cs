@@ -7,12 +7,14 @@ using com.zalrotor.airong.utils.services;
 using com.zalrotor.domain.controllers;
 using com.zalrotor.domain.chat.angie;
 using com.zalrotor.domain.domain.ads;
+using com.zalrotor.domain.domain.ads.controller;
 using com.zalrotor.domain.domain.ads.dto;
 using com.zalrotor.domain.domain.dictio;
 using com.zalrotor.domain.domain.dumper;
 using com.zalrotor.domain.domain.i18n;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.maskavo;
+using com.zalrotor.domain.domain.profl;
 using com.zalrotor.domain.domain.remoting;
 using com.zalrotor.domain.domain.reverse;
 using com.zalrotor.domain.domain.stats;
@@ -22,6 +24,8 @@ using com.zalrotor.domain.navigation;
 using com.zalrotor.domain.platforms;
 using com.zalrotor.domain.profiles;
 using com.zalrotor.domain.remoting;
+using ucss;
+using ucss.amf;
 
 namespace com.example
 {
@@ -34,8 +38,11 @@ namespace com.example
             new ExampleVersions();
             Utils.PROPS["hid"] = ExampleProfile.hardwareId;
             RemoteClassRegistry.Register();
+            UCSS.Instance.RegisterAlias("xm", new ExampleMoney()).RegisterAlias("xu", new ExampleUser()).RegisterAlias("xp", new ExamplePlayer());
             DomainContext.ME.initiate(new ExampleFactory());
+            AdsEngine.ME.VIDEO_AVAILABLE_CALLBACK += (sender, e) => AdsController.ME.notifyAdAvailability(e.isAvailable, e.message);
             RemoteCommands.ME.registerCommands();
+            RemoteCommands.ME.register(typeof(ExamplePlayer)).register(typeof(InboxxMessages));
             NetworkController.ME.initiate();
         }
     }
@@ -45,7 +52,7 @@ namespace com.example
     {
         public static string hardwareId => Environment.GetEnvironmentVariable("FRAMEWORK_HID") ?? "example-device";
 
-        public override Platform platform => Platform.UNITY_PLAYER;
+        public override Platform platform => Platform.ANDROID;
         public override string platformId => "example";
         public override string uniqueId => hardwareId;
         public override string endpointAddress => Environment.GetEnvironmentVariable("FRAMEWORK_GATEWAY") ?? "http://127.0.0.1:8090";
@@ -63,7 +70,7 @@ namespace com.example
         public PlatformCom createPlatformCom() => new ExamplePlatform();
         public DeliverProblemHandler createDeliverProblemHandler() => new DeliverProblemHandler();
         public StaticDictio createStaticDictio() => new ExampleDictio();
-        public AdsEngine createAdEngine() => new DummyAdEngine(BaseProfile.ME.platform, null, null);
+        public AdsEngine createAdEngine() => new ExampleAds();
         public ChatDataSource createChatDataSource() => new ChatDataSource("chat", BaseProfile.ME.endpointAddress + "/chat");
 
         public MHello createHello(bool signup, AssociateCredential associate, bool isReplace) => new MHello(signup, associate, isReplace);
@@ -87,13 +94,14 @@ namespace com.example
         public void notifyTimeout(Timeout timeout) => say("notifyTimeout", "pid=" + timeout.identity.pid, "secondsToGo=" + timeout.secondsToGo);
         public void notifyCredentialDispatchReply(CredentialDispatchReply dispatchReply) => say("notifyCredentialDispatchReply", dispatchReply);
         public void notifyCredentialVerifyReply(CredentialVerifyReply validateReply, bool promptForReplace, bool willReplace) => say("notifyCredentialVerifyReply", validateReply, "promptForReplace=" + promptForReplace, "willReplace=" + willReplace);
-        public void notifyReverseStats(ReverseStats stats) => say("notifyReverseStats", stats);
+        public ReverseStats reverse { get; private set; }
+        public void notifyReverseStats(ReverseStats stats) => say("notifyReverseStats", reverse = stats);
         public void notifyInboxxMessages(InboxxMessages inboxxMessages) => say("notifyInboxxMessages", inboxxMessages);
         public void notifyError(ErrorDto error) => say("notifyError", error.message);
         public void updateStats() => say("updateStats");
         public void addLoader() => say("addLoader");
         public void removeLoader() => say("removeLoader");
-        public StatsMoney createStatsMoney() => null;
+        public StatsMoney createStatsMoney() => new ExampleMoney();
         public ZapServices createZapServices() => null;
         public ZappyServices createZappyServices() => null;
         public void notifyAskRate() => say("notifyAskRate");
@@ -101,7 +109,11 @@ namespace com.example
         public void notifyWaitingForReply() => say("notifyWaitingForReply");
         public void notifyReplyCleared() => say("notifyReplyCleared");
         public void triggerRatingPopup() => say("triggerRatingPopup");
-        public void requestAd() => say("requestAd");
+        public void requestAd()
+        {
+            say("requestAd");
+            AdsEngine.ME.RequestRewardBasedVideo();
+        }
         public void notifyAdViewAvailable(bool available, AdInfo info) => say("notifyAdViewAvailable", available, info);
         public AngieClientServices getAngieClientServices() => null;
     }
@@ -126,9 +138,99 @@ namespace com.example
         public override string resolveVoiceLocaleCode(Locale translationLocale) => translationLocale.code;
     }
 
+    /// <summary>What was collected is added to the money and sent to the server as a diff.</summary>
     public class ExampleStats : MainStats
     {
-        protected override void add(StatsMoneySource source) => money = money == null ? (StatsMoney)source : money.sum(source);
+        protected override void add(StatsMoneySource source)
+        {
+            money = money == null ? (StatsMoney)source.clone() : money.sum(source);
+            Dispatcher.ME.pushStatsDiffs(new StatsDiffs((StatsMoney)source, null));
+        }
+    }
+
+    /// <summary>The game's money: coins.</summary>
+    public class ExampleMoney : StatsMoney
+    {
+        public int coins { get; private set; }
+
+        public ExampleMoney() { }
+        public ExampleMoney(int coins, StatsAction action = null) : base(action) { this.coins = coins; }
+
+        public override Multipliable multiply(double m) => new ExampleMoney((int)(coins * m), action);
+        public override StatsMoney sum(StatsMoneySource money) => new ExampleMoney(coins + ((ExampleMoney)money).coins, action);
+        public override StatsMoney subtract(StatsMoneySource money) => new ExampleMoney(coins - ((ExampleMoney)money).coins, action);
+        public override bool nil => coins == 0;
+        public override StatsMoneySource clone() => new ExampleMoney(coins, action);
+        public override StatsMoneySource invert() => new ExampleMoney(-coins, action);
+        public override bool Equals(StatsMoney money) => money is ExampleMoney m && m.coins == coins;
+        public override string contents => coins + base.contents;
+
+        public override void ReadExternal(IDataInput input)
+        {
+            base.ReadExternal(input);
+            coins = input.ReadInt();
+        }
+
+        public override void WriteExternal(IDataOutput output)
+        {
+            base.WriteExternal(output);
+            output.WriteInt(coins);
+        }
+    }
+
+    public class ExampleUser : User
+    {
+        string first, last;
+        protected override string firstNamee => first;
+        protected override string lastNamee => last;
+
+        public override void propagate(ProflPropagate propagate)
+        {
+            first = namee = propagate.firstName;
+            last = propagate.lastName;
+            pix = propagate.pix;
+        }
+
+        public override void ReadExternal(IDataInput input)
+        {
+            pid = input.ReadInt();
+            uid = input.Read<string>();
+            first = input.Read<string>();
+            last = input.Read<string>();
+            namee = input.Read<string>();
+            pix = input.ReadInt();
+        }
+    }
+
+    /// <summary>The player whom the server welcomed: its user and how often it logged in.</summary>
+    public class ExamplePlayer : Player
+    {
+        public override void ReadExternal(IDataInput input)
+        {
+            uinfo = input.Read<User>();
+            loginCount = input.ReadInt();
+        }
+    }
+
+    public class ExampleProfl : ProflController
+    {
+        protected override int MIN_PIX => 1;
+        protected override int MAX_PIX => 4;
+        public override string GUEST_NAME => "Guest";
+        public override string AVATAR_DEFAULT => "avatar0";
+        public override string[] AVATAR_LIST => new[] { "avatar1", "avatar2", "avatar3", "avatar4" };
+    }
+
+    /// <summary>The ad network's stand-in: like DummyAdEngine, it has no video, and it says so.</summary>
+    public class ExampleAds : DummyAdEngine
+    {
+        public ExampleAds() : base(BaseProfile.ME.platform, null, null) { }
+
+        public override void RequestRewardBasedVideo(bool shouldShow = false)
+        {
+            base.RequestRewardBasedVideo(shouldShow);
+            VIDEO_AVAILABLE_CALLBACK?.Invoke(this, new VideoAvailableEventArgs { isAvailable = false, message = "none" });
+        }
     }
 
     public class ExampleDictio : StaticDictio { }

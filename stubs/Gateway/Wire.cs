@@ -1,16 +1,27 @@
 // Part of the gateway stand-in: a framework Dto as the server reads or writes it. A request can only
 // be written by the framework and a reply only read, so the server holds each as its framework type
 // and the values of its fields, in the order that the type's WriteExternal writes them or its
-// ReadExternal reads them. A type without a layout here travels as the framework's own class.
+// ReadExternal reads them. A type without a layout here (a Dto that reads and writes itself, such
+// as RemotePropsWrite) travels as the framework's own class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using com.zalrotor.domain.domain.ads.dto;
+using com.zalrotor.domain.domain.dictio;
+using com.zalrotor.domain.domain.dumper;
+using com.zalrotor.domain.domain.feedback;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.maskavo;
+using com.zalrotor.domain.domain.p2preporting;
 using com.zalrotor.domain.domain.remoting;
+using com.zalrotor.domain.domain.reverse;
+using com.zalrotor.domain.domain.stats;
+using com.zalrotor.domain.domain.store;
+using com.zalrotor.domain.domain.support;
 using ucss;
 using ucss.amf;
+using Timeout = com.zalrotor.domain.domain.maskavo.Timeout;
 
 namespace Gateway
 {
@@ -18,46 +29,59 @@ namespace Gateway
     {
         // o: an AMF3 value; i: int; b: bool; y: byte; l: long; d: date; L: a list of values;
         // I: a list of ints; D: a dictionary of values; H: a dictionary of ints.
-        internal static readonly Dictionary<Type, string> Layouts = new Dictionary<Type, string>
+        static readonly (Type type, string layout)[] sLayouts =
         {
             // requests
-            { typeof(CommonRemoteCommand), "oo" },
-            { typeof(MHello), "ooooiobob" },
-            { typeof(HardwareCredential), "oooo" },
-            { typeof(FBCredential), "oooooo" },
-            { typeof(EmailCredential), "oo" },
-            { typeof(PhoneCredential), "oo" },
-            { typeof(Pingo), "ooi" },
-            { typeof(RemoteLog), "o" },
-            { typeof(AppActivate), "" },
+            (typeof(CommonRemoteCommand), "oo"), (typeof(MHello), "ooooiobob"), (typeof(HardwareCredential), "oooo"),
+            (typeof(FBCredential), "oooooo"), (typeof(EmailCredential), "oo"), (typeof(PhoneCredential), "oo"),
+            (typeof(CredentialDispatch), "ooooo"), (typeof(CredentialVerify), "oooooobo"),
+            (typeof(Pingo), "ooi"), (typeof(RemoteLog), "o"), (typeof(AppActivate), ""),
+            (typeof(StatsFlags), "II"), (typeof(IFlagWrites), "L"), (typeof(IFlagWrite), "ii"), (typeof(SFlagWrite), "io"),
+            (typeof(StatsDiffsBatch), "L"), (typeof(StatsDiffs), "oo"), (typeof(AdView), "oo"), (typeof(AdUnavailable), "o"),
+            (typeof(PushTokenNotification), "o"), (typeof(PushNotificationRead), "ooo"), (typeof(Feedback), "o"),
+            (typeof(SupportEmail), "ooooooood"), (typeof(NameReport), "i"), (typeof(PhotoReport), "i"),
+            (typeof(UserDump), "ooiooobo"), (typeof(PreLoadPlayerStats), "ooooo"),
             // replies
-            { typeof(DtoList), "L" },
-            { typeof(MWelcome), "obbo" },
-            { typeof(Identity), "ioooooobo" },
-            { typeof(SignUp), "bLo" },
-            { typeof(Timeout), "oiLo" },
-            { typeof(VersionInfo), "bb" },
-            { typeof(Blocked), "" },
-            { typeof(ErrorDto), "o" },
-            { typeof(Reload), "" },
-            { typeof(Ack), "o" },
+            (typeof(DtoList), "L"), (typeof(MWelcome), "obbo"), (typeof(Identity), "ioooooobo"), (typeof(SignUp), "bLo"),
+            (typeof(Timeout), "oiLo"), (typeof(VersionInfo), "bb"), (typeof(Blocked), ""), (typeof(ErrorDto), "o"),
+            (typeof(Reload), ""), (typeof(Ack), "o"), (typeof(CredentialDispatchReply), "ooboo"),
+            (typeof(CredentialVerifyReply), "oobibbo"), (typeof(Stats), "ooo"), (typeof(IFlags), "II"), (typeof(SFlags), "IL"),
+            (typeof(Rollback), "o"), (typeof(ReverseStatsList), "L"), (typeof(ReverseStatsCommitted), "o"), (typeof(ReverseStats1), "oo"),
+            (typeof(Diction), "D"), (typeof(AdInfo), "lo"), (typeof(InboxxMessages), "L"), (typeof(InboxxMessage), "iiooooo"),
         };
 
-        public readonly Type type;
+        /// <summary>
+        /// The layouts by alias; the example caller's own classes (money, user, player) too, as the
+        /// server of that game knows them: the user and the player travel to the game, and come back
+        /// empty. A reply's StatsFlags carries its produces alone.
+        /// </summary>
+        internal static readonly Dictionary<string, string> Layouts = new Dictionary<string, string> { { "xm", "ii" }, { "xu", "" }, { "xp", "" } };
+        static readonly Dictionary<string, string> sWriteLayouts = new Dictionary<string, string> { { "xu", "iooooi" }, { "xp", "oi" } };
+
+        static Wire()
+        {
+            foreach (var (type, layout) in sLayouts) Layouts[UCSS.Instance.mapAlias(type)] = layout;
+            sWriteLayouts[UCSS.Instance.mapAlias(typeof(StatsFlags))] = "I";
+            Layouts[UCSS.Instance.mapAlias(typeof(ReverseStats2))] = "yloo";
+        }
+
+        public readonly string alias;
         public object[] fields;
 
-        public Wire(Type type, params object[] fields)
+        public Wire(string alias, params object[] fields)
         {
-            this.type = type;
+            this.alias = alias;
             this.fields = fields;
         }
 
+        public static Wire Of<T>(params object[] fields) => new Wire(UCSS.Instance.mapAlias(typeof(T)), fields);
+        public bool Is<T>() => alias == UCSS.Instance.mapAlias(typeof(T));
+
         public object this[int i] => fields[i];
-        public string alias => UCSS.Instance.mapAlias(type);
 
         public void ReadExternal(IDataInput input)
         {
-            fields = Layouts[type].Select<char, object>(kind =>
+            fields = Layouts[alias].Select<char, object>(kind =>
             {
                 switch (kind)
                 {
@@ -77,7 +101,7 @@ namespace Gateway
 
         public void WriteExternal(IDataOutput output)
         {
-            var layout = Layouts[type];
+            var layout = sWriteLayouts.TryGetValue(alias, out var w) ? w : Layouts[alias];
             for (int i = 0; i < layout.Length; i++)
             {
                 var v = fields[i];
@@ -90,7 +114,7 @@ namespace Gateway
                     case 'd': output.WriteDate((DateTime)v); break;
                     case 'L': output.WriteList(((IEnumerable)v).Cast<object>()); break;
                     case 'I': output.WriteListInt((IEnumerable<int>)v); break;
-                    case 'D': output.WriteDictionary(((IDictionary)v).Cast<DictionaryEntry>().ToDictionary(e => e.Key, e => e.Value)); break;
+                    case 'D': output.WriteDictionary((Dictionary<object, object>)v); break;
                     case 'H': output.WriteDictionaryInt2((Dictionary<int, int>)v); break;
                     default: output.Write(v); break;
                 }
@@ -111,10 +135,6 @@ namespace Gateway
 
         protected override string AliasOf(IExternalizable x) => x is Wire w ? w.alias : base.AliasOf(x);
 
-        protected override IExternalizable CreateExternal(string alias)
-        {
-            var type = UCSS.Instance.mapType(alias);
-            return Wire.Layouts.ContainsKey(type) ? new Wire(type) : base.CreateExternal(alias);
-        }
+        protected override IExternalizable CreateExternal(string alias) => Wire.Layouts.ContainsKey(alias) ? new Wire(alias) : base.CreateExternal(alias);
     }
 }

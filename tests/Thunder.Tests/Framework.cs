@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using com.example;
 using com.zalrotor.airong.threads;
+using com.zalrotor.airong.utils;
 using com.zalrotor.domain.domain.maskavo;
 using Xunit;
 
@@ -45,6 +46,8 @@ namespace Thunder.Tests
                 Caller.start();
             }
             else if (!CredentialsServices.ME.welcomed) CredentialsServices.ME.hello();
+            // The game's own "s" (PlayerStatusInitial) takes the alias over when a game test boots.
+            ucss.UCSS.Instance.RegisterAlias("s", new com.zalrotor.domain.domain.stats.Stats());
             Assert.True(Game.Until(() => CredentialsServices.ME.welcomed, 10), "no welcome");
         }
 
@@ -52,6 +55,19 @@ namespace Thunder.Tests
         public static bool Heard(string text, float seconds = 10) => Game.Until(() => { lock (sHeard) return sHeard.Any(l => l.Contains(text)); }, seconds);
 
         public static int Count(string text) { lock (sHeard) return sHeard.Count(l => l.Contains(text)); }
+
+        /// <summary>Says hello as the device with that hardware id, and gives the pid of the welcome.</summary>
+        public static int Hello(string hid)
+        {
+            Utils.PROPS["hid"] = hid;
+            lock (Game.Log) Game.Log.Clear();
+            CredentialsServices.ME.hello();
+            Assert.True(Hud("notifyWelcome"));
+            return CredentialsServices.ME.identity.pid;
+        }
+
+        /// <summary>The last line that the gateway printed with the text.</summary>
+        public static string Line(string text) { lock (sHeard) return sHeard.LastOrDefault(l => l.Contains(text)); }
 
         public static bool Hud(string text, float seconds = 20) => Game.Until(() => Game.Logged("hud." + text), seconds);
     }

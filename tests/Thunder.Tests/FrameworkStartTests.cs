@@ -26,7 +26,7 @@ namespace Thunder.Tests
             Assert.IsType<ExampleNavigator>(NavigatorServices.ME);
             Assert.IsType<ExampleHud>(DomainContext.ME.hudServices);
             Assert.IsType<ExamplePlatform>(PlatformCom.ME);
-            Assert.IsType<DummyAdEngine>(AdsEngine.ME);
+            Assert.IsType<ExampleAds>(AdsEngine.ME);
             Assert.NotNull(ChatDataSource.ME);
 
             Utils.log("a line for the server");
@@ -41,18 +41,10 @@ namespace Thunder.Tests
             Assert.Equal("127.0.0.1", Utils.asString("ip"));
             Assert.Equal("US", Utils.asString("country"));
 
-            int Hello(string hid)
-            {
-                Utils.PROPS["hid"] = hid;
-                lock (Game.Log) Game.Log.Clear();
-                CredentialsServices.ME.hello();
-                Assert.True(Framework.Hud("notifyWelcome"));
-                return CredentialsServices.ME.identity.pid;
-            }
-            int first = Hello("device-one"), second = Hello("device-two");
+            int first = Framework.Hello("device-one"), second = Framework.Hello("device-two");
             Assert.NotEqual(first, second);
-            Assert.Equal(first, Hello("device-one"));
-            Hello(ExampleProfile.hardwareId);
+            Assert.Equal(first, Framework.Hello("device-one"));
+            Framework.Hello(ExampleProfile.hardwareId);
         }
 
         [Fact]
@@ -113,13 +105,15 @@ namespace Thunder.Tests
         public void A_Dto_before_the_welcome_is_queued_and_goes_out_after_it()
         {
             Framework.Start();
+            int sent = Framework.Count("execute RemotePropsWrite");
             CredentialsServices.ME.welcome = null;
             LoginDataSource.ME.send(new RemotePropsWrite().with("Where", "queue"));
             Assert.True(LoginDataSource.ME.isQueued(typeof(RemotePropsWrite)));
-            Assert.False(Framework.Heard("execute RemotePropsWrite", 0.5f));
+            Game.Seconds(0.5f);
+            Assert.Equal(sent, Framework.Count("execute RemotePropsWrite"));
 
             CredentialsServices.ME.hello();
-            Assert.True(Framework.Heard("execute RemotePropsWrite"));
+            Assert.True(Game.Until(() => Framework.Count("execute RemotePropsWrite") == sent + 1));
             Assert.False(LoginDataSource.ME.isQueued(typeof(RemotePropsWrite)));
         }
 
@@ -140,10 +134,10 @@ namespace Thunder.Tests
         public void A_reply_that_does_not_come_in_time_reloads_and_says_hello_again()
         {
             Framework.Start();
-            RequestReplyController.ME.waitReply(typeof(Ack));
+            RequestReplyController.ME.waitReply(typeof(Blocked));
             Assert.True(Framework.Hud("notifyWaitingForReply"));
             Assert.True(Game.Until(() => Game.Logged("navigator.reload"), 10));
-            Assert.True(Framework.Hud("notifyWelcome pid=1 canReplace=True reload=True"));
+            Assert.True(Framework.Hud("notifyWelcome pid=" + CredentialsServices.ME.identity.pid + " canReplace=True reload=True"));
         }
 
         [Fact]
@@ -152,10 +146,10 @@ namespace Thunder.Tests
             Framework.Start();
             Framework.Gateway.Command("reload");
             Assert.True(Game.Until(() => Game.Logged("navigator.reload"), 20));
-            Assert.True(Framework.Hud("notifyWelcome pid=1 canReplace=True reload=True"));
+            Assert.True(Framework.Hud("notifyWelcome pid=" + CredentialsServices.ME.identity.pid + " canReplace=True reload=True"));
             lock (Game.Log) Game.Log.Clear();
             CredentialsServices.ME.hello();
-            Assert.True(Framework.Hud("notifyWelcome pid=1 canReplace=True reload=False"));
+            Assert.True(Framework.Hud("notifyWelcome pid=" + CredentialsServices.ME.identity.pid + " canReplace=True reload=False"));
         }
     }
 }

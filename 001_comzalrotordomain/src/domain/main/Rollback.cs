@@ -24,7 +24,7 @@ namespace com.zalrotor.domain.domain.main
 
         protected override void execute(Rollback rollback)
         {
-            executed.produce();
+            rollback.executed.produce();
             rollback.money.collect();
         }
     }

@@ -8,6 +8,7 @@ using com.zalrotor.domain.domain.fb;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.maskavo;
 using com.zalrotor.domain.domain.p2preporting;
+using com.zalrotor.domain.domain.profl;
 using com.zalrotor.domain.domain.props;
 using com.zalrotor.domain.domain.remoting;
 using com.zalrotor.domain.domain.reverse;
@@ -85,6 +86,7 @@ namespace com.zalrotor.domain.domain.remoting
                 .RegisterAlias("idy", new Identity())
                 .RegisterAlias("pg", new Pingo(0))
                 .RegisterAlias("pnr", new PushNotificationRead(null, null, null))
+                .RegisterAlias("ppg", new ProflPropagate())
                 .RegisterAlias("ptn", new PushTokenNotification(null))
                 .RegisterAlias("reload", new Reload())
                 .RegisterAlias("rps", new RemoteProps())

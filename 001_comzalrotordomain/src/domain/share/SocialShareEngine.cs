@@ -116,6 +116,7 @@ namespace com.zalrotor.domain.domain.share
 				
 				screenShotBynary = new BinaryWriter(screenShotFile);
 				screenShotBynary.Write(bytes);
+				screenShotBynary.Flush();
 
 				step+= ".4";
 				

@@ -8,9 +8,14 @@ namespace com.zalrotor.airong.utils.reflection {
             if (o == null) return "null";
             var type = o.GetType();
             var values = type.GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.GetIndexParameters().Length == 0)
-                .Select(p => p.Name + "=" + p.GetValue(o))
+                .Select(p => p.Name + "=" + value(p, o))
                 .Concat(type.GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + "=" + f.GetValue(o)));
             return type.Name + "[" + string.Join(",", values) + "]";
+        }
+
+        /// <summary>A property that can't be read in this state prints as "?".</summary>
+        private static object value(PropertyInfo p, object o) {
+            try { return p.GetValue(o); } catch (TargetInvocationException) { return "?"; }
         }
     }
 }
