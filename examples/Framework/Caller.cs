@@ -2,6 +2,7 @@
 // services that the framework asks for, each the plainest that the framework allows. Caller.start()
 // registers the remote classes and commands, starts the framework and the network.
 using System;
+using System.Linq;
 using com.zalrotor.airong.utils;
 using com.zalrotor.airong.utils.services;
 using com.zalrotor.domain.controllers;
@@ -102,8 +103,8 @@ namespace com.example
         public void addLoader() => say("addLoader");
         public void removeLoader() => say("removeLoader");
         public StatsMoney createStatsMoney() => new ExampleMoney();
-        public ZapServices createZapServices() => null;
-        public ZappyServices createZappyServices() => null;
+        public ZapServices createZapServices() => new ExampleZap();
+        public ZappyServices createZappyServices() => new ExampleZappy();
         public void notifyAskRate() => say("notifyAskRate");
         public void notifyPromptRate() => say("notifyPromptRate");
         public void notifyWaitingForReply() => say("notifyWaitingForReply");
@@ -115,7 +116,34 @@ namespace com.example
             AdsEngine.ME.RequestRewardBasedVideo();
         }
         public void notifyAdViewAvailable(bool available, AdInfo info) => say("notifyAdViewAvailable", available, info);
-        public AngieClientServices getAngieClientServices() => null;
+        public AngieClientServices getAngieClientServices() => angie;
+        readonly ExampleAngie angie = new ExampleAngie();
+    }
+
+    /// <summary>The support chat: active, and every notice printed.</summary>
+    public class ExampleAngie : AngieClientServices
+    {
+        public bool shouldActivateAngie() => true;
+        public void notifyAngieChat(AngieChat chat) => Utils.log("angie.notifyAngieChat messages=" + chat.messages.Count);
+        public void notifyAngiePostStatus(int receipt, bool delivered) => Utils.log("angie.notifyAngiePostStatus " + receipt + " delivered=" + delivered);
+        public void notifyAngieMetaMessage(AngieChat chat, AngieMetaMessage metaMessage) => Utils.log("angie.notifyAngieMetaMessage " + metaMessage.textt);
+        public void notifyAngieMessage(AngieChat chat, AngieMessage message) => Utils.log("angie.notifyAngieMessage " + message.textt);
+        public void notifyAvailabilityStatusChange(bool available) => Utils.log("angie.notifyAvailabilityStatusChange " + available);
+        public RemoteDataSource getChatRemoteDataSource() => ChatDataSource.ME;
+    }
+
+    public class ExampleZap : ZapServices
+    {
+        public RemoteDataSource getRemoteDataSource() => ChatDataSource.ME;
+    }
+
+    /// <summary>The social chat: every notice printed.</summary>
+    public class ExampleZappy : ZappyServices
+    {
+        public RemoteDataSource getRemoteDataSource() => ChatDataSource.ME;
+        public void notifyChats(ZappyChats chats) => Utils.log("zappy.notifyChats " + string.Join(",", chats.chats.Select(c => c.chatId)));
+        public void notifyChat(ZappyChat chat) => Utils.log("zappy.notifyChat " + chat.chatId + " messages=" + chat.messages.Count);
+        public void displayNotification(ZappyMessage message) => Utils.log("zappy.displayNotification " + message.sender.name + ": " + message.text);
     }
 
     public class ExampleNavigator : NavigatorServices
@@ -202,13 +230,14 @@ namespace com.example
         }
     }
 
-    /// <summary>The player whom the server welcomed: its user and how often it logged in.</summary>
+    /// <summary>The player whom the server welcomed: its user, how often it logged in and its language.</summary>
     public class ExamplePlayer : Player
     {
         public override void ReadExternal(IDataInput input)
         {
             uinfo = input.Read<User>();
             loginCount = input.ReadInt();
+            translationLocale = Locale.read(input);
         }
     }
 

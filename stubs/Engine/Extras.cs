@@ -97,6 +97,8 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
+            // The stand-in reaches this machine only: any other host is unreachable.
+            if (!new Uri(url).IsLoopback) { error = "Cannot resolve destination host"; isDone = true; return; }
             sHttp.GetByteArrayAsync(url).ContinueWith(t =>
             {
                 if (t.IsFaulted) error = t.Exception.GetBaseException().Message; else mBytes = t.Result;
@@ -108,7 +110,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes => mBytes;
         public string text => mBytes == null ? null : System.Text.Encoding.UTF8.GetString(mBytes);
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(mBytes); return t; } }
+        /// <summary>As Unity does, what is not an image gives the 8x8 question-mark texture.</summary>
+        public Texture2D texture { get { var t = new Texture2D(2, 2); return t.LoadImage(mBytes) ? t : new Texture2D(8, 8); } }
         public override bool keepWaiting => !isDone;
         public void Dispose() { }
     }

@@ -110,7 +110,8 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string persistentDataPath => Path.GetDirectoryName(Path.GetFullPath(EngineHost.PrefsPath));
+        /// <summary>The app's own data folder, beside the PlayerPrefs file and apart from it, as on a device.</summary>
+        public static string persistentDataPath => Directory.CreateDirectory(Path.ChangeExtension(Path.GetFullPath(EngineHost.PrefsPath), ".data")).FullName;
         public static string temporaryCachePath => Path.GetTempPath();
         public static string dataPath => Path.GetFullPath(EngineHost.ResourcesPath);
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");

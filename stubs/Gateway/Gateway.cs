@@ -14,6 +14,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using Timeout = com.zalrotor.domain.domain.maskavo.Timeout;
+using com.zalrotor.domain.chat.angie;
 using com.zalrotor.domain.domain.ads.dto;
 using com.zalrotor.domain.domain.dictio;
 using com.zalrotor.domain.domain.main;
@@ -23,6 +24,9 @@ using com.zalrotor.domain.domain.props;
 using com.zalrotor.domain.domain.remoting;
 using com.zalrotor.domain.domain.reverse;
 using com.zalrotor.domain.domain.stats;
+using com.zalrotor.domain.domain.zappy;
+using com.zalrotor.domain.domain.zappy.actions;
+using com.zalrotor.domain.domain.zappy.plugins;
 using ucss;
 
 namespace Gateway
@@ -35,7 +39,24 @@ namespace Gateway
             public string first, last, email, phone;
             public readonly HashSet<int> flags = new HashSet<int>();
             public readonly Dictionary<int, int> iflags = new Dictionary<int, int>();
+            public readonly List<Wire> support = new List<Wire>();
         }
+
+        /// <summary>A social chat: its members' pids and names, and its messages.</summary>
+        class Chat
+        {
+            public int id;
+            public string name;
+            public readonly List<(int pid, string name)> members = new List<(int, string)>();
+            public readonly List<Wire> messages = new List<Wire>();
+            public readonly Dictionary<int, DateTime> read = new Dictionary<int, DateTime>();
+            public DateTime created = DateTime.UtcNow, active = DateTime.UtcNow;
+        }
+
+        /// <summary>The other users of the social chats, and the support agent.</summary>
+        static readonly (int pid, string name)[] sPeople = { (900, "Zoe"), (901, "Max") };
+        const int Agent = 999;
+        readonly List<Chat> mChats = new List<Chat>();
 
         readonly object mLock = new object();
         readonly Dictionary<string, Account> mByCredential = new Dictionary<string, Account>();
@@ -151,7 +172,16 @@ namespace Gateway
             {
                 if (!(dto is Wire w && w.Is<RemoteLog>())) Log("> " + pid + ": " + method + " " + dto);
                 Reply(ref pid, dto, replies);
-                if (mQueued.TryGetValue(pid, out var queued)) { replies.AddRange(queued); queued.Clear(); }
+                if (mQueued.TryGetValue(pid, out var queued))
+                {
+                    // The support chat's news go out as its recent activities, on its own requests.
+                    bool support = dto is Wire a && a.alias.StartsWith("ang");
+                    var news = queued.OfType<Wire>().Where(r => r.Is<AngieMessage>() || r.Is<AngieMetaMessage>()).ToList();
+                    replies.AddRange(queued.Where(r => !news.Contains(r)));
+                    queued.RemoveAll(r => !news.Contains(r));
+                    if (support && news.Count > 0) { replies.Add(Wire.Of<AngieRecentActivities>("", news.Cast<object>().ToList())); queued.Clear(); }
+                }
+                if (dto is Wire angie && angie.alias.StartsWith("ang")) replies.Add(Wire.Of<AngieAvailable>(""));
             }
             if (pid > 0) ctx.Response.SetCookie(new Cookie("pid", pid.ToString(), "/"));
             foreach (var r in replies) Log("< " + pid + ": " + r);
@@ -191,7 +221,7 @@ namespace Gateway
                 account.logins++;
                 Log("  welcome " + Key((Wire)w[0]) + " as pid " + pid);
                 replies.Add(Wire.Of<MWelcome>(Identity(account), account.email == null && account.phone == null, (bool)w[8], ""));
-                replies.Add(new Wire("xp", new Wire("xu", account.pid, null, account.first, account.last, account.first, account.pix), account.logins));
+                replies.Add(new Wire("xp", new Wire("xu", account.pid, null, account.first, account.last, account.first, account.pix), account.logins, w[7]));
             }
             else if (w.Is<CredentialDispatch>() || w.Is<CredentialVerify>())
             {
@@ -230,6 +260,89 @@ namespace Gateway
             else if (w.Is<AdUnavailable>()) replies.Add(Wire.Of<AdInfo>(0L, Money(StatsActions.AD.id, 10)));
             else if (w.Is<AdView>()) replies.Add(Wire.Of<AdInfo>(60000L, Money(StatsActions.AD.id, 10)));
             else if (w.Is<RemoteLog>()) Log("  log " + pid + ": " + ((string)w[0]).TrimEnd());
+            else if (me != null) Chats(me, w, replies);
+        }
+
+        // ---- the chats ----
+        static Wire User(int pid, string name, bool agent = false) => new Wire("xu", pid, null, name, agent ? "<MODERATOR>" : null, name, 1);
+        Wire User(Account a) => User(a.pid, a.first);
+        static Wire Support(int pid, string text, Wire moderator, bool meta = false) => meta ? Wire.Of<AngieMetaMessage>("", pid, text, DateTime.UtcNow, moderator) : Wire.Of<AngieMessage>("", pid, text, DateTime.UtcNow, moderator);
+
+        void Chats(Account me, Wire w, List<object> replies)
+        {
+            if (w.Is<AngieLoadPlayer>()) replies.Add(Wire.Of<AngieChat>("", User(me), "en_US", 0, 0, me.support.Cast<object>().ToList()));
+            else if (w.Is<AngiePostPlayer>())
+            {
+                Log("  support " + me.pid + " posts: " + w[1]);
+                Queue(me.pid, Support(me.pid, (string)w[1], null), Support(me.pid, "{\"receive\":{\"payload\":\"\"}}", null, true));
+            }
+            else if (w.Is<AngieKickoff>()) Queue(me.pid, Support(me.pid, "{\"kickoff\":{\"subject\":\"" + w[1] + "\"}}", null, true));
+            else if (w.Is<AngieZipping>()) Queue(me.pid, Support(me.pid, "{\"zip\":{\"rating\":" + w[1] + "}}", null, true));
+            else if (w.Is<ZappyLoad>())
+            {
+                if (!mChats.Any(c => c.members.Any(m => m.pid == me.pid)))
+                {
+                    Open(null, (me.pid, me.first), sPeople[0]);
+                    Open("Friends", (me.pid, me.first), sPeople[0], sPeople[1]);
+                }
+                replies.Add(Wire.Of<ZappyChats>(mChats.Where(c => c.members.Any(m => m.pid == me.pid)).Select(ChatWire).Cast<object>().ToList(),
+                    Wire.Of<ZappyProps>(new Dictionary<int, int>(), 3, 0, false, null, null, DateTime.UtcNow)));
+            }
+            else if (w.Is<ZappyPost>() || w.Is<ZappyDirect>())
+            {
+                var chat = w.Is<ZappyPost>() ? mChats.FirstOrDefault(c => c.id == (int)w[1])
+                    : Open(null, (me.pid, me.first), sPeople.Concat(new[] { (me.pid, me.first) }).First(p => p.pid == (int)w[1]));
+                if (chat == null) return;
+                Say(chat, me.pid, me.first, (string)w[0], w.Is<ZappyDirect>());
+            }
+            else if (w.Is<ZappyChatAction>())
+            {
+                var chat = mChats.FirstOrDefault(c => c.id == (int)w[0]);
+                if (chat == null || (int)w[1] != 1) return;
+                chat.read[me.pid] = DateTime.UtcNow;
+                Log("  chat " + chat.id + " read by " + me.pid);
+                replies.Add(Wire.Of<ZappyActivities>(new List<object> { Member(chat, chat.members.First(m => m.pid == me.pid)) }));
+            }
+        }
+
+        Chat Open(string name, params (int pid, string name)[] members)
+        {
+            var chat = mChats.FirstOrDefault(c => name == null && c.name == null && c.members.Count == members.Length && members.All(m => c.members.Any(x => x.pid == m.pid)));
+            if (chat != null) return chat;
+            chat = new Chat { id = mChats.Count + 1, name = name };
+            chat.members.AddRange(members);
+            mChats.Add(chat);
+            return chat;
+        }
+
+        /// <summary>A message to a chat, sent to each of its members that the gateway knows (a new chat goes with it).</summary>
+        void Say(Chat chat, int pid, string name, string text, bool withChat = false)
+        {
+            var message = Wire.Of<ZappyMessage>(chat.id, (long)(chat.messages.Count + 1), Wire.Of<ZappyUser>(User(pid, name)), text, DateTime.UtcNow);
+            chat.messages.Add(message);
+            chat.active = DateTime.UtcNow;
+            Log("  chat " + chat.id + " " + name + ": " + text);
+            foreach (var m in chat.members.Where(m => mAccounts.ContainsKey(m.pid)))
+                Queue(m.pid, Wire.Of<ZappyActivities>(new List<object> { withChat ? ChatWire(chat) : message }));
+        }
+
+        Wire Member(Chat chat, (int pid, string name) m) => Wire.Of<ZappyMember>(Wire.Of<ZappyUser>(User(m.pid, m.name)), Wire.Of<ZappyPlugins>(new List<object>()), chat.id,
+            chat.created, chat.created, chat.read.GetValueOrDefault(m.pid, chat.created), DateTime.MinValue.ToUniversalTime(), chat.name != null && m.pid == chat.members[0].pid, chat.name != null && m.pid == chat.members[0].pid, false);
+
+        Wire ChatWire(Chat chat)
+        {
+            var members = chat.members.Select(m => (object)Member(chat, m)).ToList();
+            var messages = chat.messages.Cast<object>().ToList();
+            return chat.name == null ? Wire.Of<ZappyContact>(chat.id, members, messages, chat.created, chat.active)
+                : Wire.Of<ZappyGroup>(chat.id, members, messages, chat.created, chat.active, chat.name, "group");
+        }
+
+        void Queue(int pid, params object[] replies)
+        {
+            if (!mQueued.ContainsKey(pid)) mQueued[pid] = new List<object>();
+            mQueued[pid].AddRange(replies);
+            // The support chat keeps what was said, for its next load.
+            if (mAccounts.TryGetValue(pid, out var a)) a.support.AddRange(replies.OfType<Wire>().Where(r => r.Is<AngieMessage>() || r.Is<AngieMetaMessage>()));
         }
 
         Account AccountOf(Wire credential)
@@ -265,7 +378,8 @@ namespace Gateway
         /// signup | timeout SECONDS | version SUPPORTED LATEST | blocked | error MESSAGE | reload | list |
         /// stats COINS [FLAG...] | iflags K=V... | sflags K=TEXT... | rollback COINS | props K=V... |
         /// dictio K=TEXT... | reverse TYPE COINS MESSAGE (type 0 manual, 1 reverse, ...; "auto" for one
-        /// that commits itself) | inbox TITLE MESSAGE | noack (writes are not acked until "ack")
+        /// that commits itself) | inbox TITLE MESSAGE | noack (writes are not acked until "ack") |
+        /// agent TEXT | agentread (the support agent writes, or reads) | zmsg CHAT TEXT (another member writes)
         /// </summary>
         public string Command(string line)
         {
@@ -276,7 +390,7 @@ namespace Gateway
                 if (words.Count > 0 && words[0].StartsWith("@")) { pid = int.Parse(words[0].Substring(1)); words.RemoveAt(0); }
                 if (words.Count == 0) return "?";
                 if (words[0] == "noack" || words[0] == "ack") { mAcks = words[0] == "ack"; return "acks " + (mAcks ? "on" : "off"); }
-                if (words[0] == "list") return string.Join("\n", mAccounts.Values.Select(a => "pid " + a.pid + " " + mByCredential.First(p => p.Value == a).Key));
+                if (words[0] == "list") return string.Join("\n", mAccounts.Values.Select(a => "pid " + a.pid + " " + string.Join(" ", mByCredential.Where(p => p.Value == a).Select(p => p.Key))));
                 if (!mAccounts.TryGetValue(pid, out var account)) return "no player " + pid;
                 string Arg(int i, string otherwise = null) => i < words.Count ? words[i] : otherwise;
                 object reply;
@@ -315,6 +429,14 @@ namespace Gateway
                         reply = Wire.Of<ReverseStatsList>(new List<object> { Arg(1) == "auto" ? Wire.Of<ReverseStats1>(message, money)
                             : Wire.Of<ReverseStats2>((byte)int.Parse(Arg(1, "1")), ++mNextRid, message, money) });
                         break;
+                    case "agent": Queue(pid, Support(pid, string.Join(" ", words.Skip(1)), User(Agent, "Agent", true))); return "queued for " + pid + ": the agent says it";
+                    case "agentread": Queue(pid, Support(pid, "{\"read\":{\"payload\":\"\"}}", User(Agent, "Agent", true), true)); return "queued for " + pid + ": the agent read it";
+                    case "zmsg":
+                        var chat = mChats.FirstOrDefault(c => c.id == int.Parse(Arg(1, "0")));
+                        if (chat == null) return "no chat " + Arg(1);
+                        var from = chat.members.First(m => !mAccounts.ContainsKey(m.pid));
+                        Say(chat, from.pid, from.name, string.Join(" ", words.Skip(2)));
+                        return "said in chat " + chat.id + " as " + from.name;
                     case "inbox": reply = Wire.Of<InboxxMessages>(new List<object> { Wire.Of<InboxxMessage>(++mNextRid, 0, Arg(1), string.Join(" ", words.Skip(2)), "OK", null, null) }); break;
                     default: return "unknown command " + words[0];
                 }

@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using com.zalrotor.domain.chat.angie;
 using com.zalrotor.domain.domain.ads.dto;
 using com.zalrotor.domain.domain.dictio;
 using com.zalrotor.domain.domain.dumper;
@@ -19,6 +20,9 @@ using com.zalrotor.domain.domain.reverse;
 using com.zalrotor.domain.domain.stats;
 using com.zalrotor.domain.domain.store;
 using com.zalrotor.domain.domain.support;
+using com.zalrotor.domain.domain.zappy;
+using com.zalrotor.domain.domain.zappy.actions;
+using com.zalrotor.domain.domain.zappy.plugins;
 using ucss;
 using ucss.amf;
 using Timeout = com.zalrotor.domain.domain.maskavo.Timeout;
@@ -48,6 +52,16 @@ namespace Gateway
             (typeof(CredentialVerifyReply), "oobibbo"), (typeof(Stats), "ooo"), (typeof(IFlags), "II"), (typeof(SFlags), "IL"),
             (typeof(Rollback), "o"), (typeof(ReverseStatsList), "L"), (typeof(ReverseStatsCommitted), "o"), (typeof(ReverseStats1), "oo"),
             (typeof(Diction), "D"), (typeof(AdInfo), "lo"), (typeof(InboxxMessages), "L"), (typeof(InboxxMessage), "iiooooo"),
+            // the support chat: requests, then replies
+            (typeof(AngieLoadPlayer), "o"), (typeof(AngiePoolPlayer), "oio"), (typeof(AngiePostPlayer), "oo"), (typeof(AngieKickoff), "oooo"),
+            (typeof(AngieZipping), "oi"), (typeof(AngieReadNotification), "oi"),
+            (typeof(AngieChat), "oooiiL"), (typeof(AngieAvailable), "o"), (typeof(AngieRecentActivities), "oL"),
+            (typeof(AngieMessage), "oiodo"), (typeof(AngieMetaMessage), "oiodo"),
+            // the social chat: requests, then replies
+            (typeof(ZappyLoad), "o"), (typeof(ZappyPool), "i"), (typeof(ZappyPost), "oi"), (typeof(ZappyDirect), "oi"), (typeof(ZappyChatAction), "ii"),
+            (typeof(ZappyUser), "o"), (typeof(ZappyChats), "Lo"), (typeof(ZappyProps), "Hiibood"), (typeof(ZappyActivities), "L"),
+            (typeof(ZappyContact), "iLLdd"), (typeof(ZappyGroup), "iLLddoo"), (typeof(ZappyMember), "ooiddddbbb"), (typeof(ZappyPlugins), "L"),
+            (typeof(ZappyMessage), "ilood"),
         };
 
         /// <summary>
@@ -56,7 +70,7 @@ namespace Gateway
         /// empty. A reply's StatsFlags carries its produces alone.
         /// </summary>
         internal static readonly Dictionary<string, string> Layouts = new Dictionary<string, string> { { "xm", "ii" }, { "xu", "" }, { "xp", "" } };
-        static readonly Dictionary<string, string> sWriteLayouts = new Dictionary<string, string> { { "xu", "iooooi" }, { "xp", "oi" } };
+        static readonly Dictionary<string, string> sWriteLayouts = new Dictionary<string, string> { { "xu", "iooooi" }, { "xp", "oio" } };
 
         static Wire()
         {

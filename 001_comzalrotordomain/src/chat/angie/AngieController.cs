@@ -121,7 +121,7 @@ namespace com.zalrotor.domain.chat.angie
             AngiePostPlayer post = postQueue.Find(queued => queued.check(message));
             if (post == null) return false;
             postQueue.Remove(post);
-            services.notifyAngiePostStatus(post.receiptt, false);
+            services.notifyAngiePostStatus(post.receiptt, true);
             return true;
         }
 
@@ -131,7 +131,7 @@ namespace com.zalrotor.domain.chat.angie
             return post.createMessage();
         }
 
-        private AngieMessage post(string text) {
+        public AngieMessage post(string text) {
             if (!available()) return null;
             interacting = true;
             string input = adjust(text);

@@ -9,6 +9,9 @@ namespace com.zalrotor.domain.chat.angie
         public bool receivedRemote { get; set; }
         public bool readRemote { get; set; }
         public bool readLocal { get; set; }
+        public AngieMessage() : this(default) {
+        }
+
         public AngieMessage(int pid = default, string textt = default,
                 DateTime timestamp = default, int receipt = default) : base(pid, textt, timestamp, receipt) {
         }

@@ -8,6 +8,9 @@ namespace com.zalrotor.domain.chat.angie
     public class AngieMetaMessage : AngieAbstractMessage
     {
         public Meta meta { get; private set; }
+        public AngieMetaMessage() : this(default) {
+        }
+
         public AngieMetaMessage(int pid = default, string textt = default, DateTime timestamp = default,
                 int receipt = default, Meta meta = default) : base(pid, textt, timestamp, receipt) {
             this.meta = meta;

@@ -25,9 +25,9 @@ namespace com.zalrotor.domain.chat.angie
             else Utils.logError("[ANGIE] Invalid MetaPayload");
             return payload;
         }
-        public bool isZipping() => payload is Zipping;
-        public bool isKickoff() => payload is Kickoff;
-        public bool isReceive() => payload is ReceiveNotification;
-        public bool isRead() => payload is ReadNotification;
+        public bool isZipping() => getPayload() is Zipping;
+        public bool isKickoff() => getPayload() is Kickoff;
+        public bool isReceive() => getPayload() is ReceiveNotification;
+        public bool isRead() => getPayload() is ReadNotification;
     }
 }

@@ -22,6 +22,9 @@ namespace com.zalrotor.domain.domain.zap
 		public const string 						SYSTEM = "0";
 		User uinfo;
 		
+		public ZapUser2() : this(null)
+		{ }
+
 		public ZapUser2(User uinfo = null)
 		{
 			this.uinfo = uinfo;
@@ -796,6 +799,9 @@ namespace com.zalrotor.domain.domain.zappy
 		{
 			get; private set;
 		}
+
+		public ZappyUser() : this(null)
+		{ }
 
 		public ZappyUser(User user = null)
 		{
