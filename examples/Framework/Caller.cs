@@ -27,6 +27,7 @@ using com.zalrotor.domain.profiles;
 using com.zalrotor.domain.remoting;
 using ucss;
 using ucss.amf;
+using UnityEngine;
 
 namespace com.example
 {
@@ -267,6 +268,35 @@ namespace com.example
     public class ExamplePlatform : PlatformCom
     {
         public override void onReply(string methodName, bool success, string answer) => Utils.log("platform." + methodName + " " + success + " " + answer);
+    }
+
+    /// <summary>
+    /// Sizes the screens for the device: a tablet takes the M1 sizes, a long phone the M3 ones and
+    /// any other phone the M2 ones, each the nearest to the screen's width.
+    /// </summary>
+    public class ExampleVariants : VariantController
+    {
+        public override string variant => currentVariant.spriteName;
+        public override Vector2 CanvasScale => GetSizeVariant();
+        public override float CanvasAspectMatch => DeviceIsLongRatio ? 0 : 1;
+        public override int ratioFix => DeviceIsLongRatio ? 1 : 0;
+        public override float PixelsPerUnit => 100;
+
+        public override void Initiate()
+        {
+            screen = DeviceScreen();
+            screenDPI = UnityEngine.Screen.dpi;
+            deviceInches = CalcInches();
+            DeviceIsLongRatio = Mathf.Max(screen.x, screen.y) / Mathf.Min(screen.x, screen.y) >= LONG_RATIO;
+            DeviceIsTablet = deviceInches >= TABLET_SIZE;
+            DeviceIsMobile = !DeviceIsTablet;
+            SetWhichM(DeviceIsTablet ? "M1" : DeviceIsLongRatio ? "M3" : "M2");
+            Utils.log("variants " + this);
+        }
+
+        public override void SetRatioContainer(RectTransform rectTransform) => rectTransform.sizeDelta = CanvasScale;
+        public override void ApplyRatioFix(RectTransform rectTransform) => rectTransform.localScale = Vector3.one * (ratioFix == 1 ? CanvasScale.x / screen.x : 1);
+        public override void SetAspectCamera() => Camera.main.orthographicSize = CanvasScale.y / PixelsPerUnit / 2;
     }
 
     public class ExampleVersions : VersionController

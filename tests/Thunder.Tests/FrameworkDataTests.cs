@@ -149,7 +149,7 @@ namespace Thunder.Tests
             Framework.Gateway.Command("reverse 1 30 a gift");
             Assert.True(Framework.Hud("notifyReverseStats ReverseStats2[money=ExampleMoney<30,1002a> type=REVERSE"));
             var pending = (System.Collections.Generic.HashSet<ReverseStats>)typeof(ReverseController).GetField("pendingList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ReverseController.ME);
-            Assert.Equal(1, pending.Count);
+            Assert.Single(pending);
 
             ((ReverseStats2)Hud.reverse).commit();
             Assert.Equal(30, Coins);

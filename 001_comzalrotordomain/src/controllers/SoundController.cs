@@ -329,6 +329,7 @@ namespace com.zalrotor.domain.controllers {
         public void MuteVoice( bool mute ) {
             Utils.log("Mute Voice  : "+ this.initiated + " | " + mute);
             if ( this.initiated ) {
+                this.voice = mute ? 0 : Mathf.Max( MALE_VOICE, ZalrotorLocalStorage.ME.GetInt("voiceOn", MALE_VOICE) );
                 foreach ( AudioSource src in this.voiceSourceList ) {
                     src.mute = this.voiceMute;
                 }

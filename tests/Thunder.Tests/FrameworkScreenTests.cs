@@ -1,0 +1,84 @@
+using com.zalrotor.domain.controllers;
+using UnityEngine;
+using Xunit;
+
+namespace Thunder.Tests
+{
+    public class FrameworkScreenTests
+    {
+        static AudioClip Clip(string name)
+        {
+            EngineHost.ResourcesPath = Game.Resources;
+            return Resources.Load<AudioClip>("Sounds/" + name);
+        }
+
+        static SoundController Sound()
+        {
+            EngineHost.Reset();
+            lock (Game.Log) Game.Log.Clear();
+            var sound = new GameObject("Sound").AddComponent<SoundController>();
+            sound.Initiate();
+            return sound;
+        }
+
+        [Fact]
+        public void A_music_sequence_plays_in_order_pauses_resumes_and_stops()
+        {
+            var sound = Sound();
+            var sequence = new SoundObject();
+            foreach (var name in new[] { "pistol1", "shotgun1", "roundbegin1" }) sequence.Enqueue(new Sound(Clip(name)));
+            sound.PlayMusicSequence(sequence);
+            Game.Frames(2);
+            Assert.Equal("pistol1", sound.CurrentPlayingMusic.name);
+            sound.PauseMusicSequence();
+            Game.Seconds(1);
+            Assert.Equal("pistol1", sound.CurrentPlayingMusic.name);
+            sound.ResumeMusicSequence();
+            Game.Frames(2);
+            Assert.Equal("shotgun1", sound.CurrentPlayingMusic.name);
+            sound.StopSequence();
+            Game.Seconds(1);
+            Assert.Equal("shotgun1", sound.CurrentPlayingMusic.name);
+            Assert.False(Game.Logged("plays roundbegin1"));
+        }
+
+        [Fact]
+        public void Voices_play_the_mutes_silence_each_kind_and_the_volume_is_kept()
+        {
+            var sound = Sound();
+            sound.PlayVoice(Clip("pistol1"));
+            Assert.True(Game.Logged("[audio] plays pistol1"));
+            sound.PlayMusic(new Sound(Clip("loop_menu_final"), 1, true));
+            sound.PlayFx(Clip("shotgun1"));
+            Game.Frames(2);
+
+            sound.MuteAll(true);
+            Assert.True(sound.musicMute && sound.EfxMute && sound.voiceMute);
+            foreach (var source in sound.GetComponents<AudioSource>())
+                if (source.clip != null) Assert.True(source.mute, source.clip.name);
+            sound.MuteAll(false);
+            Assert.False(sound.musicMute || sound.EfxMute || sound.voiceMute);
+
+            sound.CurrentVolume = 0.4f;
+            Assert.Equal(0.4f, AudioListener.volume);
+            Assert.Equal(0.4f, com.zalrotor.airong.dp.ZalrotorLocalStorage.ME.GetFloat("GameVolume", 1));
+        }
+
+        [Fact]
+        public void The_variant_is_the_nearest_size_of_the_devices_kind_and_sets_the_canvas()
+        {
+            Framework.Start();
+            var variants = new GameObject("Variants").AddComponent<com.example.ExampleVariants>();
+            variants.Initiate();
+            Assert.Same(variants, VariantController.ME);
+            Assert.True(variants.DeviceIsTablet && variants.DeviceIsLongRatio);
+            Assert.Equal("M12x", variants.GetSpriteVariant());
+            Assert.Equal("m1x2", variants.variant);
+
+            var scaler = new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
+            variants.SetCanvasProps(scaler);
+            Assert.Equal(new Vector2(1536, 2048), scaler.referenceResolution);
+            Assert.Equal(0, scaler.matchWidthOrHeight);
+        }
+    }
+}
