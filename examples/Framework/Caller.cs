@@ -2,6 +2,7 @@
 // services that the framework asks for, each the plainest that the framework allows. Caller.start()
 // registers the remote classes and commands, starts the framework and the network.
 using System;
+using System.Collections;
 using System.Linq;
 using com.zalrotor.airong.utils;
 using com.zalrotor.airong.utils.services;
@@ -147,17 +148,95 @@ namespace com.example
         public void displayNotification(ZappyMessage message) => Utils.log("zappy.displayNotification " + message.sender.name + ": " + message.text);
     }
 
+    /// <summary>
+    /// Shows the screens through the scene's ExampleNavigatorView: a primary with its loader, then
+    /// secondaries and popups, each once the bundles that are downloading have come.
+    /// </summary>
     public class ExampleNavigator : NavigatorServices
     {
         public override bool downloadingBundles { get; set; }
-        public override void reload() => Utils.log("navigator.reload");
-        public override void load(PrimaryScreen primary) => Primary = primary;
-        public override void triggerLoad(LoaderScreen load) => Loader = load;
-        public override void releaseLoad() => Loader = null;
-        public override void tryReleaseLoad() => Loader = null;
-        protected override void triggerIntern(Invocation invocation) { }
-        protected override void releaseInternSecondary() { }
-        protected override void releaseInternPopup() { }
+        static ExampleNavigatorView view => UnityEngine.Object.FindObjectOfType<ExampleNavigatorView>();
+
+        public override void reload()
+        {
+            Utils.log("navigator.reload");
+            view?.releaseAll();
+        }
+
+        public override void load(PrimaryScreen primary)
+        {
+            Primary = primary;
+            triggerLoad(primary.Loader);
+            Utils.log("navigator.load " + primary.id);
+        }
+
+        public override void triggerLoad(LoaderScreen load)
+        {
+            Loader = load;
+            load.Controller = view.triggerLoader(load);
+        }
+
+        public override void releaseLoad()
+        {
+            view.releaseLoader();
+            Loader = null;
+        }
+
+        public override void tryReleaseLoad()
+        {
+            if (Loader != null && !downloadingBundles) releaseLoad();
+        }
+
+        protected override void triggerIntern(Invocation invocation) => view.StartCoroutine(show(invocation));
+
+        IEnumerator show(Invocation invocation)
+        {
+            yield return new WaitWhile(() => downloadingBundles);
+            view.trigger(invocation);
+        }
+
+        protected override void releaseInternSecondary() => view?.releaseSecondary();
+        protected override void releaseInternPopup() => view?.releasePopup();
+    }
+
+    /// <summary>A secondary screen of the caller's: it keeps what it was handed.</summary>
+    public class ExampleScreen : SecondaryScreenController
+    {
+        public Carry carry { get; private set; }
+        public override void Initiate(Carry carry) => this.carry = carry;
+    }
+
+    public class ExamplePopup : PopupScreenController
+    {
+        public Invocation invocation { get; private set; }
+        public override void Initiate(Invocation invocation) => this.invocation = invocation;
+    }
+
+    public class ExampleLoader : LoaderScreenController
+    {
+        public override void SetDownloadItem(string name) => Utils.log("loader.item " + name);
+        public override void LoadValueChanged(string name, float percent) => Utils.log("loader.progress " + name + " " + percent);
+    }
+
+    /// <summary>The scene's screens: each one an object named after it, with its controller.</summary>
+    public class ExampleNavigatorView : NavigatorMonoBehaviour
+    {
+        public override void trigger(Invocation invocation)
+        {
+            var popup = invocation.Screen is PopupScreen;
+            var screen = AddGameObject(popup || invocation.overLoader ? (Component)frontCanvasParent : backCanvasParent, invocation.Screen.id);
+            var controller = screen.AddComponent(invocation.Screen.screenController);
+            if (popup) (popupController = (PopupScreenController)controller).Initiate(invocation);
+            else (secondaryController = (SecondaryScreenController)controller).Initiate(invocation.carry);
+            hasOverLoader |= invocation.overLoader;
+            Utils.log("navigator.show " + invocation.Screen.id);
+        }
+
+        public override LoaderScreenController triggerLoader(LoaderScreen loaderScreen)
+        {
+            loaderGameObject = AddGameObject(frontCanvasParent, loaderScreen.id);
+            return loaderController = (LoaderScreenController)loaderGameObject.AddComponent(loaderScreen.ControllerType);
+        }
     }
 
     public class ExampleLocales : LocaleManager

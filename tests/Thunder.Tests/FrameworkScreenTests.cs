@@ -1,4 +1,7 @@
+using com.example;
+using com.zalrotor.airong.utils.services;
 using com.zalrotor.domain.controllers;
+using com.zalrotor.domain.navigation;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +82,91 @@ namespace Thunder.Tests
             variants.SetCanvasProps(scaler);
             Assert.Equal(new Vector2(1536, 2048), scaler.referenceResolution);
             Assert.Equal(0, scaler.matchWidthOrHeight);
+        }
+
+        /// <summary>The caller's scene: a camera, the variants and the navigator's view.</summary>
+        static ExampleNavigatorView Scene()
+        {
+            EngineHost.Reset();
+            Framework.Start();
+            new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("Variants").AddComponent<ExampleVariants>().Initiate();
+            var view = new GameObject("Navigator").AddComponent<ExampleNavigatorView>();
+            NavigatorServices.ME.releaseAll();
+            NavigatorServices.ME.downloadingBundles = false;
+            return view;
+        }
+
+        static SecondaryScreen Secondary(string id, params int[] props)
+        {
+            var screen = new SecondaryScreen(id, props);
+            screen.link(typeof(ExampleScreen));
+            return screen;
+        }
+
+        static bool Shows(string id) { Game.Frames(2); return Game.Find(id) != null; }
+
+        class Gate : InvocationPreTask
+        {
+            public MultiCallback callback;
+            public void process(MultiCallback mcallback) => callback = mcallback;
+        }
+
+        [Fact]
+        public void A_primary_loads_with_its_loader_and_secondaries_and_popups_show_and_release()
+        {
+            var view = Scene();
+            var loader = new LoaderScreen("Loading");
+            loader.SetLoader<ExampleLoader>();
+            NavigatorServices.ME.load(new PrimaryScreen("Lobby", null, loader));
+            Assert.True(Shows("Loading"));
+            NavigatorServices.ME.tryReleaseLoad();
+            Assert.False(Shows("Loading"));
+
+            Secondary("Shop").trigger(new Invocation().withCarry("gift"));
+            Assert.True(Shows("frontCanvas") && Shows("backCanvasParent/Shop"));
+            Assert.Equal("gift", Game.Find("Shop").GetComponent<ExampleScreen>().carry.carry[0]);
+            var popup = new PopupScreen("Alert");
+            popup.link(typeof(ExamplePopup));
+            popup.trigger();
+            Assert.True(Shows("frontCanvasParent/Alert"));
+
+            NavigatorServices.ME.release(popup);
+            Assert.False(Shows("Alert"));
+            Assert.True(Shows("Shop"));
+            NavigatorServices.ME.releaseAll();
+            Assert.False(Shows("Shop"));
+            Assert.Null(NavigatorServices.ME.Secondary);
+        }
+
+        [Fact]
+        public void A_second_screen_waits_for_the_first_unless_it_has_priority_and_pre_tasks_and_downloads_hold_it()
+        {
+            Scene();
+            var first = Secondary("First");
+            first.trigger();
+            Secondary("Second").trigger();
+            Assert.True(Shows("First") && !Shows("Second"));
+            Secondary("Urgent", Invocation.HIGH_PRIORITY).trigger();
+            Assert.True(Shows("Urgent") && !Shows("First"));
+            NavigatorServices.ME.releaseSecondary();
+            Assert.True(Shows("Second") && !Shows("Urgent"));
+            NavigatorServices.ME.releaseSecondary();
+            Assert.True(Shows("First"));
+            NavigatorServices.ME.releaseSecondary();
+
+            var gate = new Gate();
+            Secondary("Gated").trigger(new Invocation().withPreTask(gate));
+            Assert.False(Shows("Gated"));
+            gate.callback.hit();
+            Assert.True(Shows("Gated"));
+            NavigatorServices.ME.releaseSecondary();
+
+            NavigatorServices.ME.downloadingBundles = true;
+            Secondary("Downloaded").trigger();
+            Assert.False(Shows("Downloaded"));
+            NavigatorServices.ME.downloadingBundles = false;
+            Assert.True(Shows("Downloaded"));
         }
     }
 }
