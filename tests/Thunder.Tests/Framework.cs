@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using com.example;
 using com.zalrotor.airong.threads;
 using com.zalrotor.airong.utils;
+using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.domain.maskavo;
 using Xunit;
 
@@ -60,10 +61,13 @@ namespace Thunder.Tests
         public static int Hello(string hid)
         {
             Utils.PROPS["hid"] = hid;
-            lock (Game.Log) Game.Log.Clear();
+            var welcome = "welcome crh:" + hid + " as pid ";
+            int heard = Count(welcome);
             CredentialsServices.ME.hello();
-            Assert.True(Hud("notifyWelcome"));
-            return CredentialsServices.ME.identity.pid;
+            Assert.True(Game.Until(() => Count(welcome) > heard, 20), "no welcome for " + hid);
+            int pid = int.Parse(Line(welcome).Substring(Line(welcome).IndexOf(welcome) + welcome.Length));
+            Assert.True(Game.Until(() => CredentialsServices.ME.identity.pid == pid && Player.ME?.uinfo?.pid == pid, 20));
+            return pid;
         }
 
         /// <summary>The last line that the gateway printed with the text.</summary>

@@ -36,6 +36,7 @@ namespace Thunder.Tests
 
         static void Dispatch(CredentialsServices.CredentialType type, string payload)
         {
+            lock (Game.Log) Game.Log.Clear();
             CredentialsServices.ME.dispatch(type, payload);
             Assert.True(Game.Until(() => Game.Logged("hud.notifyCredentialDispatchReply") && Game.Logged("," + payload + ",True,]"), 10));
         }
@@ -47,7 +48,7 @@ namespace Thunder.Tests
             Framework.Hello("credentials-device");
             Dispatch(CredentialsServices.EMAIL, "ann@example.com");
             CredentialsServices.ME.verify(CredentialsServices.EMAIL, "ann@example.com", Code("ann@example.com"));
-            Assert.True(Game.Until(() => Game.Logged(",ann@example.com,True,3,False,True] promptForReplace=False")));
+            Assert.True(Game.Until(() => Game.Logged(",ann@example.com,True,3,False,True] promptForReplace=False"), 15));
             Assert.True(Game.Until(() => CredentialsServices.ME.identity.email == "ann@example.com"));
 
             Dispatch(CredentialsServices.PHONE, "5511987654321");
@@ -74,9 +75,9 @@ namespace Thunder.Tests
             Assert.NotEqual(owner, Framework.Hello("new-device"));
             Dispatch(CredentialsServices.EMAIL, "bob@example.com");
             CredentialsServices.ME.verify(CredentialsServices.EMAIL, "bob@example.com", "000000");
-            Assert.True(Game.Until(() => Game.Logged(",bob@example.com,False,2,False,False] promptForReplace=False")));
+            Assert.True(Game.Until(() => Game.Logged(",bob@example.com,False,2,False,False] promptForReplace=False"), 15));
             CredentialsServices.ME.verify(CredentialsServices.EMAIL, "bob@example.com", Code("bob@example.com"));
-            Assert.True(Game.Until(() => Game.Logged(",bob@example.com,True,2,True,False] promptForReplace=True")));
+            Assert.True(Game.Until(() => Game.Logged(",bob@example.com,True,2,True,False] promptForReplace=True"), 15), string.Join("\n", Game.Log.FindAll(l => l.Contains("Verify"))));
 
             lock (Game.Log) Game.Log.Clear();
             CredentialsServices.ME.replace(CredentialsServices.EMAIL);
