@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using com.zalrotor.airong.utils;
+using com.zalrotor.domain.asset;
 using com.zalrotor.airong.utils.services;
 using com.zalrotor.domain.controllers;
 using com.zalrotor.domain.chat.angie;
@@ -59,7 +60,8 @@ namespace com.example
         public override string platformId => "example";
         public override string uniqueId => hardwareId;
         public override string endpointAddress => Environment.GetEnvironmentVariable("FRAMEWORK_GATEWAY") ?? "http://127.0.0.1:8090";
-        public override AssetsSource assetsSource => new AssetsSource { address = endpointAddress + "/bundles", name = "example" };
+        /// <summary>Where the bundles are downloaded from: FRAMEWORK_ASSETS, or the gateway's /bundles.</summary>
+        public override AssetsSource assetsSource => new AssetsSource { address = Environment.GetEnvironmentVariable("FRAMEWORK_ASSETS") ?? endpointAddress + "/bundles", name = "example" };
     }
 
     public class ExampleFactory : DomainFactory
@@ -197,6 +199,18 @@ namespace com.example
 
         protected override void releaseInternSecondary() => view?.releaseSecondary();
         protected override void releaseInternPopup() => view?.releasePopup();
+    }
+
+    /// <summary>The caller's bundles, downloaded and all loaded at once.</summary>
+    public class ExampleAssets : FastAccessAssetController
+    {
+        protected override bool isStreamingAsset => false;
+    }
+
+    /// <summary>The caller's bundles shipped with the app, read as they are asked for.</summary>
+    public class ExampleLocalAssets : OnDemandAssetController
+    {
+        protected override bool isStreamingAsset => true;
     }
 
     /// <summary>A secondary screen of the caller's: it keeps what it was handed.</summary>

@@ -85,7 +85,7 @@ namespace UnityEngine
             r.Complete();
             return r;
         }
-        public string[] GetAllScenePaths() => new string[0];
+        public string[] GetAllScenePaths() => Directory.EnumerateFiles(mFolder, "*.unity", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(mFolder, f).Replace('\\', '/')).ToArray();
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 

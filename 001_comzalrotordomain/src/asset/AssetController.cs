@@ -471,7 +471,7 @@ namespace com.zalrotor.domain.asset
             {
                 var bundleRequest = AssetBundle.LoadFromFileAsync(bundleAddress);
                 yield return bundleRequest;
-                bundles.Add(bundleType, bundleRequest.assetBundle);
+                bundles[bundleType] = bundleRequest.assetBundle;
                 downloadComplete++;
                 yield break;
             }
@@ -509,13 +509,14 @@ namespace com.zalrotor.domain.asset
                     Utils.log("class error " + www.error);
                     Utils.logError("assetbundle download error");
                     downloadError = true;
+                    downloadComplete++;
                     yield break;
                 }
 
                 if (!cached && numDownload >= 0)
                     UpdatePercent(numDownload, 1);
 
-                bundles.Add(bundleType, DownloadHandlerAssetBundle.GetContent(www));
+                bundles[bundleType] = DownloadHandlerAssetBundle.GetContent(www);
                 www.Dispose();
                 downloadComplete++;
             }
