@@ -166,6 +166,9 @@ namespace Thunder.Tests
                 assets.WarmAssets(() => warmed = true);
                 Assert.True(Game.Until(() => warmed));
                 Assert.Equal("click", assets.GetAsset<AudioClip>("click").name);
+                com.zalrotor.airong.threads.MainThread.component.StartCoroutine(assets.Reset());
+                Game.Frames(6);
+                Assert.Null(assets.GetAsset<AudioClip>("click"));
             }
             finally { EngineHost.ResourcesPath = resources; }
         }
