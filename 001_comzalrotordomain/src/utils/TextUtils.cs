@@ -149,7 +149,7 @@ namespace com.zalrotor.domain.utils
             // returned, for example 5 hours gives "05h".
             if (onlyHours && hours > 0)
             {
-                h = (hours % 60) < 10 ? "0" + (hours % 60) : "" + (hours % 60);
+                h = hours < 10 ? "0" + hours : "" + hours;
                 return h + "h";
             }
 

@@ -24,7 +24,7 @@ namespace com.zalrotor.domain.utils
 
         public Walker(double v1)
         {
-            this.v1 = v1;
+            this.v1 = this.v2 = v1;
             this.t1 = DateTime.Now;
         }
 
@@ -52,11 +52,12 @@ namespace com.zalrotor.domain.utils
         }
 
         /// <summary>
-        /// The result is capped at v2. Before any push, v2 is 0.
+        /// The result stops at v2, the value before the last push; before any push it is the first value.
         /// </summary>
         public double get()
         {
-            return Math.Min(v2, v1 + diffPerMillis * (DateTime.Now - t1).TotalMilliseconds);
+            var v = v1 + diffPerMillis * (DateTime.Now - t1).TotalMilliseconds;
+            return diffPerMillis >= 0 ? Math.Min(v2, v) : Math.Max(v2, v);
         }
     }
 }

@@ -63,7 +63,8 @@ namespace com.zalrotor.domain.domain.i18n
 
         public static Locale read(IDataInput input) => get(input.Read<string>());
 
-        public string formatNumber(double value, int decimals) => value.ToString("N" + decimals, culture);
+        /// <summary>With decimals below 0, as many as the value has.</summary>
+        public string formatNumber(double value, int decimals) => value.ToString(decimals < 0 ? "#,0.##########" : "N" + decimals, culture);
         public string formatCurrency(double value) => value.ToString("C", culture);
         public string formatPercent(int decimals, double value) => (value / 100).ToString("P" + decimals, culture);
         public string formatDate(DateTime dt) => dt.ToString("d", culture);

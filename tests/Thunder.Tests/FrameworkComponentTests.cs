@@ -1,0 +1,59 @@
+using System;
+using com.zalrotor.domain.domain.i18n;
+using com.zalrotor.domain.domain.main;
+using com.zalrotor.domain.utils;
+using Xunit;
+
+namespace Thunder.Tests
+{
+    public class FrameworkComponentTests
+    {
+        [Fact]
+        public void Numbers_money_percents_dates_and_times_follow_the_players_language()
+        {
+            Framework.Start();
+            var language = Player.ME.translationLocale;
+            Player.ME.translationLocale = Locale.PT_BR;
+            try
+            {
+                Assert.Equal("1.235", TextUtils.formatInteger(1234.6));
+                Assert.Equal("1.234,50", TextUtils.formatNumber(1234.5, 2));
+                Assert.Equal("1,5k", TextUtils.formatShortNumber(1500));
+                Assert.Equal("R$ 10,00", TextUtils.formatCurrency(10).Replace('\u00a0', ' '));
+                Assert.Equal("12,5%", TextUtils.formatPercent(1, 12.5).Replace('\u00a0', ' ').Replace(" ", ""));
+                Assert.Equal("18/12/2026", TextUtils.formateDate(new DateTime(2026, 12, 18)));
+                Assert.Equal(1234.5f, TextUtils.parseToFloat("1.234,5"));
+                Assert.True(TextUtils.isJson("{\"a\":1}") && !TextUtils.isJson("[1]"));
+            }
+            finally { Player.ME.translationLocale = language; }
+        }
+
+        [Fact]
+        public void Time_spans_print_hours_minutes_and_seconds()
+        {
+            Assert.Equal("2:05'03", TextUtils.formatTime(new TimeSpan(1, 2, 5, 3)));
+            Assert.Equal("1d 2:05'03", TextUtils.formatTimeInDays(new TimeSpan(1, 2, 5, 3), false));
+            Assert.Equal("01:02'05", TextUtils.formatTime(3725000L));
+            Assert.Equal("01'05", TextUtils.formatTime(65000L));
+            Assert.Equal("61h", TextUtils.formatTime(61 * 3600000L, true));
+        }
+
+        [Fact]
+        public void A_walker_moves_from_the_last_value_toward_the_one_before_over_the_time_between_them()
+        {
+            var walker = new Walker(10);
+            Assert.Equal(10, walker.get());
+            walker.push(100);
+            System.Threading.Thread.Sleep(200);
+            walker.push(40);
+            Assert.InRange(walker.get(), 40, 55);
+            System.Threading.Thread.Sleep(300);
+            Assert.Equal(100, walker.get());
+
+            walker.push(160);
+            Assert.InRange(walker.get(), 140, 160);
+            System.Threading.Thread.Sleep(400);
+            Assert.Equal(40, walker.get());
+        }
+    }
+}
