@@ -213,6 +213,9 @@ namespace com.example
         protected override bool isStreamingAsset => true;
     }
 
+    /// <summary>The caller's share of a screenshot.</summary>
+    public class ExampleShare : ShareController<ExampleShare> { }
+
     /// <summary>A secondary screen of the caller's: it keeps what it was handed.</summary>
     public class ExampleScreen : SecondaryScreenController
     {

@@ -1,4 +1,10 @@
 using System;
+using System.Collections.Generic;
+using com.example;
+using com.zalrotor.domain.ui.d2;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using com.zalrotor.domain.domain.i18n;
 using com.zalrotor.domain.domain.main;
 using com.zalrotor.domain.utils;
@@ -54,6 +60,51 @@ namespace Thunder.Tests
             Assert.InRange(walker.get(), 140, 160);
             System.Threading.Thread.Sleep(400);
             Assert.Equal(40, walker.get());
+        }
+
+        [Fact]
+        public void A_toggle_shows_its_text_and_images_and_a_tap_turns_it_and_calls_back()
+        {
+            EngineHost.Reset();
+            var view = new GameObject("Toggle");
+            var toggle = view.AddComponent<Toggle>();
+            GameObject Child(string name, Transform parent) { var g = new GameObject(name); g.transform.SetParent(parent); return g; }
+            toggle.targetGraphic = Child("Background", view.transform).AddComponent<Image>();
+            toggle.graphic = Child("Checkmark", toggle.targetGraphic.transform).AddComponent<Image>();
+            Child("Label", view.transform).AddComponent<Text>();
+            Child("ImageIcon", view.transform).AddComponent<Image>();
+            var zalrotor = view.AddComponent<ZalrotorToggle>();
+            var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            zalrotor.ConfigureToggle("Music", sprite, sprite, sprite);
+            var heard = new List<bool>();
+            zalrotor.onValueChanged.AddListener(heard.Add);
+
+            Assert.Equal("Music", view.GetComponentInChildren<Text>().text);
+            Assert.Same(sprite, Game.Find("Toggle/ImageIcon").GetComponent<Image>().sprite);
+            EventSystem.Click(view);
+            Assert.True(zalrotor.isOn);
+            zalrotor.DisableToggle(true);
+            EventSystem.Click(view);
+            Assert.True(zalrotor.isOn);
+            zalrotor.EnableToggle();
+            EventSystem.Click(view);
+            Assert.False(zalrotor.isOn);
+            Assert.Equal(new List<bool> { true, false }, heard);
+        }
+
+        [Fact]
+        public void A_share_controller_hands_a_screenshot_to_the_platform()
+        {
+            Framework.Start();
+            Framework.Gateway.Command("props onelink=http://127.0.0.1/User_invite?g=1");
+            Assert.True(Game.Until(() => com.zalrotor.airong.utils.Utils.asString("onelink") != null, 20));
+            var share = new GameObject("Share").AddComponent<ExampleShare>();
+            share.Initiate("Example");
+            bool? shared = null;
+            share.Share(new Rect(0, 0, 64, 64), "Card", "my card", ok => shared = ok);
+            Assert.True(Game.Until(() => shared != null));
+            Assert.True(shared);
+            Assert.True(Game.Logged("Share: Card, imagePath: "));
         }
     }
 }
