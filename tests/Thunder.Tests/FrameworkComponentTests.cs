@@ -106,5 +106,23 @@ namespace Thunder.Tests
             Assert.True(shared);
             Assert.True(Game.Logged("Share: Card, imagePath: "));
         }
+
+        [Fact]
+        public void Outside_production_an_instantiated_text_left_as_it_was_is_reported()
+        {
+            Framework.Start();
+            var prefab = new GameObject("Card");
+            var label = new GameObject("Label");
+            label.transform.SetParent(prefab.transform);
+            label.AddComponent<Text>().text = "Placeholder";
+            var filled = com.zalrotor.domain.ui.ZalrotorInstantiator.Instantiate(com.zalrotor.airong.threads.MainThread.component, prefab);
+            var left = com.zalrotor.domain.ui.ZalrotorInstantiator.Instantiate(com.zalrotor.airong.threads.MainThread.component, prefab);
+            filled.name = "Filled";
+            left.name = "Left";
+            filled.GetComponentInChildren<Text>().text = "Ann";
+            Assert.Equal("Placeholder", left.GetComponentInChildren<Text>().text);
+            Game.Frames(12);
+            Assert.Equal(1, Game.Log.FindAll(l => l.Contains("not filled in: Label.text")).Count);
+        }
     }
 }

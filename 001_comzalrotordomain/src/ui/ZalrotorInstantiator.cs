@@ -6,6 +6,7 @@
  * the caller can change it. A coroutine on the calling behaviour then waits ten frames and empties
  * the shared queue, checking each object that still exists.
  */
+using com.zalrotor.airong.utils;
 using com.zalrotor.domain.profiles;
 using System;
 using System.Collections;
@@ -127,8 +128,8 @@ namespace com.zalrotor.domain.ui
 
                 // Objects destroyed in the meantime compare equal to null under Unity's equality,
                 // so they are skipped.
-                if (obj.gameObject != null)
-                    obj.ValueHasChanged();
+                if (obj.gameObject != null && !obj.ValueHasChanged())
+                    Utils.logWarning("not filled in: " + obj.gameObject.name + "." + obj.propertyName);
             }
         }
 
