@@ -137,7 +137,9 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
+        Material mMaterial;
+        /// <summary>As in Unity, a graphic without its own material has the default one.</summary>
+        public Material material { get => mMaterial ?? (mMaterial = new Material((Shader)null)); set => mMaterial = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
         public void SetNativeSize() { }

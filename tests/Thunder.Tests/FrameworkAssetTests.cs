@@ -147,8 +147,8 @@ namespace Thunder.Tests
 
         static string BaseProfileAddress() => com.zalrotor.domain.profiles.BaseProfile.ME.assetsSource.address + "/example/Android/1/";
 
-        [Fact]
-        public void Bundles_shipped_with_the_app_are_read_as_asked_for_until_warmed()
+        /// <summary>The caller's bundles shipped with the app (generic and sound), loaded.</summary>
+        internal static ExampleLocalAssets Shipped()
         {
             var folder = Path.Combine(Path.GetTempPath(), "framework-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "StreamingAssets", "AssetBundles"));
@@ -159,9 +159,20 @@ namespace Thunder.Tests
             try
             {
                 var assets = Controller<ExampleLocalAssets>();
-                bool loaded = false, warmed = false;
+                bool loaded = false;
                 assets.LoadAssets(new[] { "generic", "sound" }, () => loaded = true);
                 Assert.True(Game.Until(() => loaded));
+                return assets;
+            }
+            finally { EngineHost.ResourcesPath = resources; }
+        }
+
+        [Fact]
+        public void Bundles_shipped_with_the_app_are_read_as_asked_for_until_warmed()
+        {
+            {
+                var assets = Shipped();
+                bool warmed = false;
                 Assert.Equal("logo", assets.GetAsset<Sprite>("logo").name);
                 assets.WarmAssets(() => warmed = true);
                 Assert.True(Game.Until(() => warmed));
@@ -170,7 +181,6 @@ namespace Thunder.Tests
                 Game.Frames(6);
                 Assert.Null(assets.GetAsset<AudioClip>("click"));
             }
-            finally { EngineHost.ResourcesPath = resources; }
         }
     }
 }

@@ -124,5 +124,33 @@ namespace Thunder.Tests
             Game.Frames(12);
             Assert.Equal(1, Game.Log.FindAll(l => l.Contains("not filled in: Label.text")).Count);
         }
+
+        [Fact]
+        public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
+        {
+            var assets = FrameworkAssetTests.Shipped();
+            var frames = new List<Sprite> { assets.GetAsset<Sprite>("logo"), assets.GetAsset<Sprite>("frame0000"), assets.GetAsset<Sprite>("frame0001") };
+            var clip = new GameObject("Clip").AddComponent<ZalrotorMovieClip>();
+            clip.AddMovie(frames, 10);
+            clip.loop = 0;
+            bool done = false;
+            clip.OnCompleteAnimation(() => done = true);
+            clip.Play();
+            Assert.Same(frames[0], clip.image.sprite);
+            Game.Seconds(0.11f);
+            Assert.Same(frames[1], clip.image.sprite);
+            Game.Seconds(0.4f);
+            Assert.True(done);
+            Assert.Same(frames[2], clip.image.sprite);
+
+            var mesh = new GameObject("Mesh");
+            mesh.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+            var movie = mesh.AddComponent<com.zalrotor.domain.ui.d3.MeshAnimate>();
+            movie.AddMovie(assets, "frame", 5);
+            movie.Play();
+            Assert.Equal("frame0000", mesh.GetComponent<MeshRenderer>().material.mainTexture.name);
+            Game.Seconds(0.41f);
+            Assert.Equal("frame0001", mesh.GetComponent<MeshRenderer>().material.mainTexture.name);
+        }
     }
 }
