@@ -167,6 +167,7 @@ namespace Gateway
             var dto = command[1];
 
             int.TryParse(ctx.Request.Cookies["pid"]?.Value, out int pid);
+            int asked = pid;
             var replies = new List<object>();
             lock (mLock)
             {
@@ -183,7 +184,8 @@ namespace Gateway
                 }
                 if (dto is Wire angie && angie.alias.StartsWith("ang")) replies.Add(Wire.Of<AngieAvailable>(""));
             }
-            if (pid > 0) ctx.Response.SetCookie(new Cookie("pid", pid.ToString(), "/"));
+            // Only a welcome names the player, so that a late answer to an earlier request leaves it.
+            if (pid != asked) ctx.Response.SetCookie(new Cookie("pid", pid.ToString(), "/"));
             foreach (var r in replies) Log("< " + pid + ": " + r);
 
             var output = new WireArray();

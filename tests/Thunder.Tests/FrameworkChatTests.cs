@@ -53,6 +53,7 @@ namespace Thunder.Tests
             Assert.True(Game.Until(() => Game.Logged("angie.notifyAngiePostStatus " + mine.receipt + " delivered=True"), 20));
             AngieController.ME.notifyRead();
             AngieController.ME.kickoff("STORE");
+            Assert.True(Game.Until(() => chat.messages.Last() is AngieMetaMessage m && m.isKickoff(), 20));
             AngieController.ME.zip(5);
             foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angrn[null,", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
                 Assert.True(Framework.Heard(line), line);
@@ -73,7 +74,7 @@ namespace Thunder.Tests
         public void The_servers_receive_and_the_agents_read_mark_the_players_last_message()
         {
             var chat = Support();
-            AngieController.ME.post("Are you there?");
+            Assert.NotNull(AngieController.ME.post("Are you there?"));
             Assert.True(Game.Until(() => chat.messages.OfType<AngieMessage>().LastOrDefault(m => m.textt == "Are you there?")?.receivedRemote == true, 20));
             Framework.Gateway.Command("agentread");
             Assert.True(Game.Until(() => chat.messages.OfType<AngieMessage>().Last(m => m.textt == "Are you there?").readRemote, 20));
