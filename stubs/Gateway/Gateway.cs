@@ -169,6 +169,7 @@ namespace Gateway
             int.TryParse(ctx.Request.Cookies["pid"]?.Value, out int pid);
             int asked = pid;
             var replies = new List<object>();
+            bool support = dto is Wire a && a.alias.StartsWith("ang");
             lock (mLock)
             {
                 if (!(dto is Wire w && w.Is<RemoteLog>())) Log("> " + pid + ": " + method + " " + dto);
@@ -176,13 +177,12 @@ namespace Gateway
                 if (mQueued.TryGetValue(pid, out var queued))
                 {
                     // The support chat's news go out as its recent activities, on its own requests.
-                    bool support = dto is Wire a && a.alias.StartsWith("ang");
                     var news = queued.OfType<Wire>().Where(r => r.Is<AngieMessage>() || r.Is<AngieMetaMessage>()).ToList();
                     replies.AddRange(queued.Where(r => !news.Contains(r)));
                     queued.RemoveAll(r => !news.Contains(r));
                     if (support && news.Count > 0) { replies.Add(Wire.Of<AngieRecentActivities>("", news.Cast<object>().ToList())); queued.Clear(); }
                 }
-                if (dto is Wire angie && angie.alias.StartsWith("ang")) replies.Add(Wire.Of<AngieAvailable>(""));
+                if (support) replies.Add(Wire.Of<AngieAvailable>(""));
             }
             // Only a welcome names the player, so that a late answer to an earlier request leaves it.
             if (pid != asked) ctx.Response.SetCookie(new Cookie("pid", pid.ToString(), "/"));

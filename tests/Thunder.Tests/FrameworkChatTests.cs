@@ -21,7 +21,7 @@ namespace Thunder.Tests
         {
             Framework.Start();
             AngieController.ME.initiate();
-            Assert.True(Game.Until(() => AngieController.ME.isSettingsAvailable() || Game.Logged("angie.notifyAngieChat") || sChat != null, 10));
+            Assert.True(Game.Until(() => Game.Logged("angie.notifyAngieChat") || sChat != null, 10));
             if (sChat == null) sChat = (AngieChat)typeof(AngieController).GetField("chat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(AngieController.ME);
             // Posting needs the server's word that the support is available, given again on each poll.
             var avail = typeof(AngieController).GetField("avail", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
