@@ -361,6 +361,11 @@ namespace com.example
 
     public class ExampleDictio : StaticDictio { }
 
+    public class ExampleShake : NativeShake
+    {
+        public override void OnShake() => Utils.log("shake");
+    }
+
     public class ExamplePlatform : PlatformCom
     {
         public override void onReply(string methodName, bool success, string answer) => Utils.log("platform." + methodName + " " + success + " " + answer);

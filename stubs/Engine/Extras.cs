@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             var old = EngineHost.ResourcesPath;
             EngineHost.ResourcesPath = mFolder;
-            try { return name == null ? Resources.LoadAll<T>("") : Resources.LoadAll<T>("").Where(a => a.name == Path.GetFileNameWithoutExtension(name)).ToArray(); }
+            try { return name == null ? Resources.LoadAll<T>("") : Resources.LoadAll<T>("").Where(a => string.Equals(a.name, Path.GetFileNameWithoutExtension(name), StringComparison.OrdinalIgnoreCase)).ToArray(); }
             finally { EngineHost.ResourcesPath = old; }
         }
         public string[] GetAllAssetNames() => Directory.EnumerateFiles(mFolder, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(mFolder, f).ToLowerInvariant()).ToArray();

@@ -63,7 +63,7 @@ namespace UnityEngine
             return new Touch { position = sPosition, deltaPosition = sPosition - sLastPosition, phase = sDown ? TouchPhase.Began : sUp ? TouchPhase.Ended : sPosition == sLastPosition ? TouchPhase.Stationary : TouchPhase.Moved };
         }
         public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
-        public static Vector3 acceleration => Vector3.zero;
+        public static Vector3 acceleration { get; private set; }
 
         /// <summary>Host: the pointer goes down at a screen position (pixels).</summary>
         public static void Press(Vector2 screen) { sLastPosition = sPosition = screen; sHeld = true; sDown = true; }
@@ -71,10 +71,12 @@ namespace UnityEngine
         public static void Move(Vector2 screen) { sLastPosition = sPosition; sPosition = screen; }
         /// <summary>Host: the pointer goes up.</summary>
         public static void Release() { if (!sHeld) return; sHeld = false; sUp = true; }
+        /// <summary>Host: the accelerometer reads this (in g) until told otherwise.</summary>
+        public static void Accelerate(Vector3 reading) => acceleration = reading;
         /// <summary>Host: a key is pressed for one frame.</summary>
         public static void Key(KeyCode k) => sKeysDown.Add(k);
         internal static void EndFrame() { sDown = false; sUp = false; sKeysDown.Clear(); sLastPosition = sPosition; }
-        internal static void Reset() { sHeld = sDown = sUp = false; sKeysDown.Clear(); }
+        internal static void Reset() { sHeld = sDown = sUp = false; sKeysDown.Clear(); acceleration = Vector3.zero; }
     }
 
     public static class Screen

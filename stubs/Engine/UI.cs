@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI, UnityEngine.Events and UnityEngine.EventSystems: the widgets keep
 // their state (texts, sprites, colours, interactable), events call their listeners, and the
-// host's "click" sends pointer events to the handlers of the object it names, as the event
-// system does.
+// host's "click" (or a pointer going down on an object and up again) sends pointer events to the
+// handlers of the object it names, as the event system does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +100,28 @@ namespace UnityEngine.EventSystems
             handled |= Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             handled |= Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
             return handled;
+        }
+
+        static GameObject sPressed;
+
+        /// <summary>The pointer goes down on an object at a screen position (pixels): its handler hears OnPointerDown.</summary>
+        public static bool Down(GameObject target, Vector2 at)
+        {
+            Input.Press(at);
+            sPressed = target;
+            var data = new PointerEventData(current) { position = at, pressPosition = at, pointerPress = target };
+            return Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+        }
+
+        /// <summary>The pointer goes up at a screen position: the object it went down on hears OnPointerUp.</summary>
+        public static bool Up(Vector2 at)
+        {
+            Input.Move(at);
+            Input.Release();
+            var target = sPressed;
+            sPressed = null;
+            var data = new PointerEventData(current) { position = at, pointerPress = target };
+            return target != null && Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
         }
 
         static bool Send<T>(GameObject target, Action<T> call)
@@ -295,6 +317,30 @@ namespace UnityEngine.UI
         public int constraintCount { get; set; }
         public Corner startCorner { get; set; }
         public Axis startAxis { get; set; }
+
+        /// <summary>Lays the active RectTransform children out in cells from the start corner along the start axis, as the layout pass does.</summary>
+        void LateUpdate()
+        {
+            var cells = transform.Cast<Transform>().OfType<RectTransform>().Where(c => c.gameObject.activeSelf).ToList();
+            if (cells.Count == 0) return;
+            var size = ((RectTransform)transform).rect.size;
+            int FitIn(float room, float cell, float gap) => Math.Max(1, Mathf.FloorToInt((room + gap + 0.001f) / (cell + gap)));
+            int columns = constraint == Constraint.FixedColumnCount ? constraintCount
+                : constraint == Constraint.FixedRowCount ? Mathf.CeilToInt(cells.Count / (float)constraintCount)
+                : startAxis == Axis.Horizontal ? FitIn(size.x - padding.left - padding.right, cellSize.x, spacing.x) : 0;
+            int rows = constraint == Constraint.Flexible && startAxis == Axis.Vertical ? FitIn(size.y - padding.top - padding.bottom, cellSize.y, spacing.y) : Mathf.CeilToInt(cells.Count / (float)columns);
+            if (columns == 0) columns = Mathf.CeilToInt(cells.Count / (float)rows);
+            for (int i = 0; i < cells.Count; i++)
+            {
+                int column = startAxis == Axis.Horizontal ? i % columns : i / rows, row = startAxis == Axis.Horizontal ? i / columns : i % rows;
+                if (startCorner == Corner.UpperRight || startCorner == Corner.LowerRight) column = columns - 1 - column;
+                if (startCorner == Corner.LowerLeft || startCorner == Corner.LowerRight) row = rows - 1 - row;
+                cells[i].anchorMin = cells[i].anchorMax = new Vector2(0, 1);
+                cells[i].sizeDelta = cellSize;
+                cells[i].anchoredPosition = new Vector2(padding.left + column * (cellSize.x + spacing.x) + cellSize.x * cells[i].pivot.x,
+                    -(padding.top + row * (cellSize.y + spacing.y) + cellSize.y * (1 - cells[i].pivot.y)));
+            }
+        }
     }
     public class CanvasScaler : UIBehaviour
     {

@@ -29,10 +29,15 @@ namespace Thunder.Tests
             return zip.ToArray();
         }
 
+        /// <summary>The caller's scroll view: a ScrollRect whose Viewport/Content lays its items out in a grid.</summary>
+        static byte[] ScrollView => System.Text.Encoding.UTF8.GetBytes(@"{ ""name"": ""ScrollView"", ""components"": [ { ""type"": ""RectTransform"" }, { ""type"": ""ScrollRect"" } ],
+            ""children"": [ { ""name"": ""Viewport"", ""components"": [ { ""type"": ""RectTransform"" } ], ""children"": [
+                { ""name"": ""Content"", ""components"": [ { ""type"": ""RectTransform"", ""sizeDelta"": [ 300, 600 ] }, { ""type"": ""GridLayoutGroup"" } ] } ] } ] }");
+
         /// <summary>The caller's bundles, named as SetIds names them for this device (m1x2) and language (en_US).</summary>
         static readonly Dictionary<string, byte[]> sBundles = new Dictionary<string, byte[]>
         {
-            { "generic", Bundle(("logo.png", Png), ("frame0000.png", Png), ("frame0001.png", Png)) },
+            { "generic", Bundle(("logo.png", Png), ("frame0000.png", Png), ("frame0001.png", Png), ("ScrollView.prefab", ScrollView)) },
             { "sound", Bundle(("click.wav", Wav)) },
             { "sprite.m1x2", Bundle(("ui_M12x.png", Png)) },
             { "defaultmalelocution.en_US", Bundle(("hello.wav", Wav)) },

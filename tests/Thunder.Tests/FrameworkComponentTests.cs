@@ -126,6 +126,94 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void A_scroll_list_lays_its_items_out_in_the_grid_and_calls_back_for_a_tap_or_a_selection()
+        {
+            var assets = FrameworkAssetTests.Shipped();
+            List<GameObject> Items(string name) => new List<GameObject> { new GameObject(name + 0, typeof(RectTransform)), new GameObject(name + 1, typeof(RectTransform)), new GameObject(name + 2, typeof(RectTransform)) };
+            var buttons = ZalrotorScrollView.CreateScrollView(new GameObject("Screen").transform, assets);
+            buttons.Initiate(ZalrotorScrollView.ItemType.BUTTON, ZalrotorScrollView.ScrollType.VERTICAL,
+                new GridSettings { cellSize = new Vector2(100, 50), spacing = new Vector2(10, 10), constraint = GridLayoutGroup.Constraint.FixedColumnCount, constraintCount = 2 });
+            var items = Items("Button");
+            GameObject tapped = null;
+            buttons.AddItems(items, item => tapped = item);
+            Game.Frames(1);
+            Assert.False(buttons.GetComponent<ScrollRect>().horizontal);
+            Assert.Equal(new Vector2(160, -25), ((RectTransform)items[1].transform).anchoredPosition);
+            Assert.Equal(new Vector2(50, -85), ((RectTransform)items[2].transform).anchoredPosition);
+            EventSystem.Click(items[2]);
+            Assert.Same(items[2], tapped);
+
+            var choices = ZalrotorScrollView.CreateScrollView(new GameObject("Screen").transform, assets);
+            choices.Initiate(ZalrotorScrollView.ItemType.SELECTABLE, ZalrotorScrollView.ScrollType.HORIZONTAL);
+            items = Items("Choice");
+            List<GameObject> selected = null;
+            choices.AddItems(items, (item, all) => selected = all);
+            EventSystem.Click(items[0]);
+            EventSystem.Click(items[2]);
+            Assert.Equal(new[] { items[0], items[2] }, selected);
+
+            var images = ZalrotorScrollView.CreateScrollView(new GameObject("Screen").transform, assets);
+            images.Initiate(ZalrotorScrollView.ItemType.IMAGE, ZalrotorScrollView.ScrollType.BOTH);
+            images.AddItems(Items("Image"));
+            Assert.Equal(3, images.transform.Find("Viewport/Content").childCount);
+        }
+
+        [Fact]
+        public void A_swipe_reports_the_way_the_pointer_went_once_it_went_far_enough()
+        {
+            EngineHost.Reset();
+            var area = new GameObject("Area").AddComponent<ZalrotorSwipe>();
+            var heard = new List<ZalrotorSwipe.SwipeType>();
+            area.AddSwipeEvent((type, from, to) => heard.Add(type), 100);
+            void Swipe(float x, float y) { EventSystem.Down(area.gameObject, new Vector2(600, 300)); Game.Frames(1); EventSystem.Up(new Vector2(600 + x, 300 + y)); Game.Frames(1); }
+            Swipe(-150, 40);
+            Swipe(120, -90);
+            Swipe(30, 101);
+            Swipe(-20, -130);
+            Swipe(99, -99);
+            Assert.Equal(new[] { ZalrotorSwipe.SwipeType.LEFT, ZalrotorSwipe.SwipeType.RIGHT, ZalrotorSwipe.SwipeType.UP, ZalrotorSwipe.SwipeType.DOWN }, heard);
+        }
+
+        [Fact]
+        public void A_dial_turns_with_the_pointer_and_a_quick_turn_past_the_angle_triggers_its_way()
+        {
+            EngineHost.Reset();
+            var dial = new GameObject("Dial").AddComponent<ZalrotorDial>();
+            dial.transform.position = new Vector3(640, 360, 0);
+            var heard = new List<ZalrotorDial.RadioRotationOrientation>();
+            dial.Initiate(eventTrigger: heard.Add);
+            Vector2 At(float degrees) => new Vector2(640 + 100 * Mathf.Cos(degrees * Mathf.Deg2Rad), 360 + 100 * Mathf.Sin(degrees * Mathf.Deg2Rad));
+            EventSystem.Down(dial.gameObject, At(0));
+            for (int a = 20; a <= 80; a += 20) { Input.Move(At(a)); Game.Frames(1); }
+            Assert.Equal(80, dial.transform.eulerAngles.z, 1);
+            Assert.Equal(new[] { ZalrotorDial.RadioRotationOrientation.LEFT }, heard);
+            for (int a = 60; a >= -20; a -= 20) { Input.Move(At(a)); Game.Frames(4); }
+            EventSystem.Up(At(-20));
+            Assert.Equal(340, dial.transform.eulerAngles.z, 1);
+            Assert.Single(heard);
+            Input.Move(At(90));
+            Game.Frames(1);
+            Assert.Equal(340, dial.transform.eulerAngles.z, 1);
+        }
+
+        [Fact]
+        public void A_shake_is_told_apart_from_the_device_held_still()
+        {
+            EngineHost.Reset();
+            int Shakes() { lock (Game.Log) return Game.Log.FindAll(l => l.EndsWith("shake")).Count; }
+            int before = Shakes();
+            Input.Accelerate(new Vector3(0, -1, 0));
+            new GameObject("Shake").AddComponent<ExampleShake>();
+            Game.Frames(30);
+            Input.Accelerate(new Vector3(0.5f, -1, 0));
+            Game.Frames(1);
+            Assert.Equal(before, Shakes());
+            Input.Accelerate(new Vector3(2.5f, -1, 0));
+            Game.Frames(1);
+            Assert.Equal(before + 1, Shakes());
+        }
+
+        [Fact]
         public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
         {
             var assets = FrameworkAssetTests.Shipped();

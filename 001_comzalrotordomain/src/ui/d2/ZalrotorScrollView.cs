@@ -106,7 +106,7 @@ namespace com.zalrotor.domain.ui.d2
                 AddItem(item);
         }
 
-        public void AddItems(List<GameObject> items, UnityAction<GameObject, List<GameObject>> action = null)
+        public void AddItems(List<GameObject> items, UnityAction<GameObject, List<GameObject>> action)
         {
             notifyToggle = action;
             foreach (var item in items)
