@@ -107,6 +107,7 @@ namespace UnityEngine
             var comp = (Component)Activator.CreateInstance(type, true);
             comp.gameObject = go;
             go.mComponents.Add(comp);
+            if (comp is ParticleSystem && go.GetComponent<Renderer>() == null) AddComponent(go, typeof(ParticleSystemRenderer));
             if (comp is MonoBehaviour mb)
             {
                 sBehaviours.Add(mb);

@@ -124,26 +124,67 @@ namespace UnityEngine
         public static string ToJson(object o) => JsonSerializer.Serialize(o, o.GetType(), sOptions);
     }
 
-    public class ParticleSystem : Component
+    public enum ParticleSystemSimulationSpace { Local, World, Custom }
+
+    /// <summary>
+    /// A particle system with Unity's defaults: while it plays it emits 10 particles a second for its
+    /// 5-second duration (again and again when it loops), each flying off at 5 units a second within
+    /// a 25-degree cone for 5 seconds. It steps to Time.time whenever it is read.
+    /// </summary>
+    public class ParticleSystem : Component, IClonedComponent
     {
-        public struct Particle { public Vector3 position { get; set; } public Vector3 velocity { get; set; } }
+        public struct Particle { public Vector3 position { get; set; } public Vector3 velocity { get; set; } public float remainingLifetime { get; set; } }
         public struct MainModule
         {
             internal ParticleSystem mSystem;
             public bool loop { get => mSystem.mLoop; set => mSystem.mLoop = value; }
             public int maxParticles { get => mSystem.mMax; set => mSystem.mMax = value; }
+            public ParticleSystemSimulationSpace simulationSpace { get => mSystem.mSpace; set => mSystem.mSpace = value; }
         }
         internal bool mLoop = true;
         internal int mMax = 1000;
+        internal ParticleSystemSimulationSpace mSpace;
+        List<Particle> mParticles = new List<Particle>();
+        bool mEmitting;
+        float mPlayedAt, mSteppedAt, mDue;
+        int mEmitted;
         public MainModule main => new MainModule { mSystem = this };
-        public bool isPlaying { get; private set; }
-        public int particleCount => 0;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Clear() { }
-        public bool IsAlive(bool withChildren = true) => isPlaying;
-        public int GetParticles(Particle[] particles) => 0;
-        public void SetParticles(Particle[] particles, int size) { }
+        public bool isPlaying { get { Step(); return mEmitting; } }
+        public int particleCount { get { Step(); return mParticles.Count; } }
+        public void Play() { Step(); if (!mEmitting) { mEmitting = true; mPlayedAt = Time.time; mDue = 0; } }
+        public void Stop() { Step(); mEmitting = false; }
+        public void Clear() => mParticles.Clear();
+        public bool IsAlive(bool withChildren = true) => isPlaying || mParticles.Count > 0;
+        public int GetParticles(Particle[] particles)
+        {
+            Step();
+            int n = Math.Min(particles.Length, mParticles.Count);
+            mParticles.CopyTo(0, particles, 0, n);
+            return n;
+        }
+        public void SetParticles(Particle[] particles, int size) { mParticles.Clear(); mParticles.AddRange(particles.Take(size)); }
+        void IClonedComponent.OnCloned() => mParticles = new List<Particle>(mParticles);
+
+        void Step()
+        {
+            float dt = Time.time - mSteppedAt;
+            mSteppedAt = Time.time;
+            if (dt <= 0) return;
+            for (int i = mParticles.Count - 1; i >= 0; i--)
+            {
+                var p = mParticles[i];
+                p.remainingLifetime -= dt;
+                p.position += p.velocity * dt;
+                if (p.remainingLifetime <= 0) mParticles.RemoveAt(i); else mParticles[i] = p;
+            }
+            if (!mEmitting) return;
+            if (!mLoop && Time.time - mPlayedAt >= 5) { mEmitting = false; return; }
+            for (mDue += 10 * dt; mDue >= 1 && mParticles.Count < mMax; mDue--, mEmitted++)
+            {
+                float angle = ((mEmitted * 37) % 51 - 25) * Mathf.Deg2Rad;
+                mParticles.Add(new Particle { position = mSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero, velocity = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0) * 5, remainingLifetime = 5 });
+            }
+        }
     }
 
     /// <summary>The Android bridge: there is no Java VM here, so calls are logged and answer nothing.</summary>

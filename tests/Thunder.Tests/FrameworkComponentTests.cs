@@ -214,6 +214,39 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void Particles_play_fly_to_the_point_that_attracts_them_and_die_out_once_stopped()
+        {
+            EngineHost.Reset();
+            var coins = new GameObject("Coins");
+            var system = coins.AddComponent<ParticleSystem>();
+            new GameObject("Sparks").transform.SetParent(coins.transform);
+            var sparks = coins.transform.Find("Sparks").gameObject.AddComponent<ParticleSystem>();
+            var particle = coins.AddComponent<ZalrotorParticle>();
+            var container = new GameObject("Container");
+            container.transform.position = new Vector3(200, 100, 0);
+            particle.Initiate(container.transform, 3);
+            Assert.Equal(3, sparks.GetComponent<Renderer>().sortingOrder);
+            var counter = new GameObject("Counter");
+            counter.transform.position = new Vector3(210, 130, 0);
+            particle.SetAttraction(counter.transform, 5);
+            particle.PlayParticles(true);
+            Game.Seconds(2);
+            Assert.True(sparks.isPlaying);
+            var all = new ParticleSystem.Particle[system.main.maxParticles];
+            int count = system.GetParticles(all), arrived = 0;
+            for (int i = 0; i < count; i++)
+                if (Vector3.Distance(system.transform.TransformPoint(all[i].position), counter.transform.position) < 0.5f) arrived++;
+            Assert.InRange(count, 15, 25);
+            Assert.InRange(arrived, count / 2, count);
+
+            particle.StopParticles();
+            Game.Seconds(1);
+            Assert.True(particle.IsAlive && !system.isPlaying && !sparks.isPlaying);
+            Game.Seconds(5);
+            Assert.False(particle.IsAlive);
+        }
+
+        [Fact]
         public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
         {
             var assets = FrameworkAssetTests.Shipped();

@@ -162,6 +162,8 @@ namespace com.zalrotor.domain.ui.d2
 
                 int particleCount = current.GetParticles(mParticles);
 				Vector3 pos =  (attractPoint != null ? attractPoint.position : attractPos);
+                if (current.main.simulationSpace == ParticleSystemSimulationSpace.Local)
+                    pos = current.transform.InverseTransformPoint(pos);
                 for (int i = 0; i < particleCount; ++i)
                 {
                     mParticles[i].position = Vector3.MoveTowards(mParticles[i].position, pos, Time.deltaTime * (attractionForce* 10));
