@@ -104,6 +104,8 @@ namespace UnityEngine
                 go.transform = rt;
                 return rt;
             }
+            // What Unity's RequireComponent adds along: a graphic's RectTransform, a particle system's renderer.
+            if (typeof(UI.Graphic).IsAssignableFrom(type)) AddComponent(go, typeof(RectTransform));
             var comp = (Component)Activator.CreateInstance(type, true);
             comp.gameObject = go;
             go.mComponents.Add(comp);

@@ -247,6 +247,37 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void A_blur_captures_behind_a_popup_and_each_object_rendered_to_the_ui_has_its_own_layer()
+        {
+            EngineHost.Reset();
+            var popup = new GameObject("Popup", typeof(RectTransform));
+            new GameObject("Title", typeof(RectTransform)).transform.SetParent(popup.transform);
+            var blur = ZalrotorBlurBackground.CreateBlurBackground(popup.transform, 0);
+            var captured = blur.GetComponent<com.zalrotor.domain.ui.d2.effects.UIEffectCapturedImage>();
+            Assert.Equal(0, blur.transform.GetSiblingIndex());
+            blur.ApplyBlur(2, com.zalrotor.domain.ui.d2.effects.Common.BlurMode.FastBlur);
+            Assert.True(blur.gameObject.activeSelf && captured.texture != null && captured.blur == 2);
+            blur.RemoveBlur();
+            Assert.True(!blur.gameObject.activeSelf && captured.texture == null);
+
+            var model = new GameObject("Model");
+            new GameObject("Arm").transform.SetParent(model.transform);
+            var first = new com.zalrotor.domain.ui.ZalrotorTextureRenderUi(null, model, new Vector3(0, 0, 10), popup.transform, new Vector2Int(256, 256));
+            var second = new com.zalrotor.domain.ui.ZalrotorTextureRenderUi(null, model, Vector3.zero, popup.transform);
+            Assert.Equal(1 << 31, first.renderCamera.cullingMask);
+            Assert.True(first.image.texture == first.renderTexture && first.renderCamera.targetTexture == first.renderTexture && first.renderTexture.width == 256);
+            Assert.Equal(new Vector3(0, 0, 10), first.renderedObject.transform.localPosition);
+            Assert.Equal(30, second.renderedObject.transform.Find("Arm").gameObject.layer);
+            first.Dispose();
+            Game.Frames(1);
+            var third = new com.zalrotor.domain.ui.ZalrotorTextureRenderUi(null, model, Vector3.zero, popup.transform);
+            Assert.Equal(31, third.renderedObject.layer);
+            Assert.Equal(2, popup.GetComponentsInChildren<RawImage>().Length);
+            second.Dispose();
+            third.Dispose();
+        }
+
+        [Fact]
         public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
         {
             var assets = FrameworkAssetTests.Shipped();
