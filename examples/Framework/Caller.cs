@@ -368,7 +368,12 @@ namespace com.example
 
     public class ExamplePlatform : PlatformCom
     {
-        public override void onReply(string methodName, bool success, string answer) => Utils.log("platform." + methodName + " " + success + " " + answer);
+        /// <summary>An answered dialog lets the next one show.</summary>
+        public override void onReply(string methodName, bool success, string answer)
+        {
+            dialogOn = false;
+            Utils.log("platform." + methodName + " " + success + " " + answer);
+        }
     }
 
     /// <summary>

@@ -1,8 +1,6 @@
 // Stand-in for the rest of UnityEngine that the framework calls: asset bundles (a bundle is a zip
 // of files laid out as the Resources folder is), UnityWebRequest and WWW over HTTP, Caching,
-// Hash128, JsonUtility (System.Text.Json over public fields), particles, scenes, attributes, and
-// the Android and iOS bridges, which this desktop host does not have: their calls are logged and
-// answer nothing.
+// Hash128, JsonUtility (System.Text.Json over public fields), particles, scenes and attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -186,27 +184,6 @@ namespace UnityEngine
             }
         }
     }
-
-    /// <summary>The Android bridge: there is no Java VM here, so calls are logged and answer nothing.</summary>
-    public class AndroidJavaObject : IDisposable
-    {
-        protected readonly string mClass;
-        public AndroidJavaObject(string className, params object[] args) { mClass = className; }
-        public void Call(string method, params object[] args) => Debug.Log("[android] " + mClass + "." + method + " (no device)");
-        public T Call<T>(string method, params object[] args) { Call(method, args); return default; }
-        public void CallStatic(string method, params object[] args) => Call(method, args);
-        public T CallStatic<T>(string method, params object[] args) => Call<T>(method, args);
-        public T Get<T>(string field) => default;
-        public T GetStatic<T>(string field) => default;
-        public void Set<T>(string field, T value) { }
-        public void Dispose() { }
-    }
-    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
-    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -270,27 +247,5 @@ namespace UnityEngine.Networking
             return op;
         }
         public void Dispose() { }
-    }
-}
-
-namespace UnityEngine.iOS
-{
-    public enum DeviceGeneration { Unknown = 0, iPhoneX = 44, iPhoneUnknown = 10001 }
-    [Flags] public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
-
-    /// <summary>The iOS bridge: this host is no iPhone.</summary>
-    public static class Device
-    {
-        public static string systemVersion => "";
-        public static DeviceGeneration generation => DeviceGeneration.Unknown;
-        public static bool RequestStoreReview() => false;
-    }
-    public static class NotificationServices
-    {
-        public static byte[] deviceToken => null;
-        public static void RegisterForNotifications(NotificationType types) { }
-        public static void RegisterForNotifications(NotificationType types, bool registerForRemote) { }
-        public static void ClearLocalNotifications() { }
-        public static void ClearRemoteNotifications() { }
     }
 }

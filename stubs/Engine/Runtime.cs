@@ -111,7 +111,7 @@ namespace UnityEngine
         public static bool isMobilePlatform => false;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => NativeDevice.platform;
         /// <summary>The app's own data folder, beside the PlayerPrefs file and apart from it, as on a device.</summary>
         public static string persistentDataPath => Directory.CreateDirectory(Path.ChangeExtension(Path.GetFullPath(EngineHost.PrefsPath), ".data")).FullName;
         public static string temporaryCachePath => Path.GetTempPath();

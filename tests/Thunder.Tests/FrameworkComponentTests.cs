@@ -277,6 +277,65 @@ namespace Thunder.Tests
             third.Dispose();
         }
 
+        /// <summary>Plays the example's platform on an Android phone whose person answers as set.</summary>
+        static void OnAndroid(Action<ExamplePlatform> play)
+        {
+            Framework.Start();
+            NativeDevice.platform = RuntimePlatform.Android;
+            try { play(new ExamplePlatform()); }
+            finally { NativeDevice.platform = RuntimePlatform.LinuxPlayer; NativeDevice.accepts = true; NativeDevice.answer = ""; NativeDevice.androidSdk = 29; }
+        }
+
+        [Fact]
+        public void On_android_the_platform_reaches_the_plug_in_and_the_persons_answer_reaches_onReply()
+        {
+            OnAndroid(platform =>
+            {
+                NativeDevice.answer = "Ann";
+                platform.showInputDialog("name", "Name", "Your name?", "", "", "OK");
+                Assert.True(Game.Until(() => Game.Logged("platform.name True Ann")));
+                NativeDevice.accepts = false;
+                NativeDevice.answer = "";
+                platform.askForHardwareId();
+                Assert.True(Game.Until(() => Game.Logged("platform.askForHardwareId False ")));
+                Assert.True(Game.Logged("showDialog(android.app.Activity, com.elrilix.androidnativecom.NativeListener, askForHardwareId, "));
+                NativeDevice.accepts = true;
+                NativeDevice.answer = "353591000000111";
+                platform.setHardwareId();
+                Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId True 353591000000111")));
+                platform.socialShare("Join me", "http://127.0.0.1/invite", "card.png", "Invite");
+                Assert.True(Game.Until(() => Game.Logged("platform.socialShare True ")));
+                platform.clearBadgeIcon();
+                Assert.True(Game.Logged("android.app.NotificationManager.cancelAll()"));
+                Assert.Equal("29", platform.osVersion);
+            });
+        }
+
+        [Fact]
+        public void On_android_a_dialog_shows_once_until_answered_and_a_stored_or_old_permission_answers_at_once()
+        {
+            OnAndroid(platform =>
+            {
+                int Dialogs() { lock (Game.Log) return Game.Log.FindAll(l => l.Contains("AndroidNativeHandler.showDialog(") && l.Contains(", again,")).Count; }
+                NativeDevice.accepts = false;
+                platform.showDialog("again", "Again", "Twice?", "Yes");
+                platform.showDialog("again", "Again", "Twice?", "Yes");
+                Assert.True(Game.Until(() => Game.Logged("platform.again False")));
+                platform.showDialog("again", "Again", "Twice?", "Yes");
+                Assert.Equal(2, Dialogs());
+
+                PlayerPrefs.SetInt(PlatformCom_HardwareId, 0);
+                platform.askForHardwareId();
+                Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId False ")));
+                PlayerPrefs.DeleteKey(PlatformCom_HardwareId);
+                NativeDevice.androidSdk = 22;
+                platform.setHardwareId();
+                Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId True granted")));
+            });
+        }
+
+        const string PlatformCom_HardwareId = com.zalrotor.domain.platforms.PlatformCom.LOCAL_ANDROID_ID_KEY;
+
         [Fact]
         public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
         {
