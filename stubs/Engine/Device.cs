@@ -1,11 +1,17 @@
 // Stand-in for the phone that the player runs on: the Android Java bridge (the Unity player's
-// activity, the system services, the OS version and the framework's native plug-in classes) and
-// the iOS Device and NotificationServices. On this host the player is a desktop one until the host
+// activity, the system services, the OS version and the framework's native plug-in classes), the
+// iOS plug-in linked in as __Internal (ios/NativeCom.c hands its calls to NativeDevice), and the
+// iOS Device and NotificationServices. On this host the player is a desktop one until the host
 // makes it a phone (NativeDevice.platform). The plug-in prints what it is asked, and answers
-// through the listener that it was handed, from another thread as the Java UI thread does, with
-// what the person holding the phone chose (NativeDevice.accepts and NativeDevice.answer).
+// with what the person holding the phone chose (NativeDevice.accepts and NativeDevice.answer):
+// on Android through the listener, from another thread as the Java UI thread does; on iOS through
+// the registered callback, on the main thread in the next frame.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
 using System.Threading;
 
 namespace UnityEngine
@@ -23,6 +29,37 @@ namespace UnityEngine
         public static iOS.DeviceGeneration iosGeneration = iOS.DeviceGeneration.iPhoneX;
         /// <summary>The push token that the phone gets once notifications are registered.</summary>
         public static byte[] pushToken = { 0x0A, 0xFF, 0x42 };
+
+        static IntPtr sPlugin;
+        static readonly Dictionary<IntPtr, Delegate> sCallbacks = new Dictionary<IntPtr, Delegate>();
+
+        static NativeDevice() => AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) => name == "__Internal" ? IosPlugin() : IntPtr.Zero;
+
+        static unsafe IntPtr IosPlugin()
+        {
+            if (sPlugin != IntPtr.Zero) return sPlugin;
+            sPlugin = NativeLibrary.Load(Path.Combine(Path.GetDirectoryName(typeof(NativeDevice).Assembly.Location), "libNativeCom.so"));
+            ((delegate* unmanaged<delegate* unmanaged<IntPtr, IntPtr, IntPtr, IntPtr, void>, void>)NativeLibrary.GetExport(sPlugin, "nativeDevice"))(&Ios);
+            return sPlugin;
+        }
+
+        /// <summary>A call of the iOS plug-in; the callback that the app registers is kept, as a device keeps it.</summary>
+        [UnmanagedCallersOnly]
+        static void Ios(IntPtr call, IntPtr helper, IntPtr pointer, IntPtr text)
+        {
+            try
+            {
+                var name = Marshal.PtrToStringUTF8(call);
+                Debug.Log("[ios] " + name + "(" + Marshal.PtrToStringUTF8(text) + ")");
+                if (name == "setNativeCallbacks") sCallbacks[helper] = Marshal.GetDelegateForFunctionPointer(pointer, typeof(Action));
+                else if (name == "showDialog" || name == "setHardwareId" || name == "showSocialSharing")
+                {
+                    object[] reply = { helper, name, accepts, answer };
+                    EngineHost.Post(() => sCallbacks[helper].DynamicInvoke(reply));
+                }
+            }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     public class AndroidJavaObject : IDisposable

@@ -277,13 +277,46 @@ namespace Thunder.Tests
             third.Dispose();
         }
 
-        /// <summary>Plays the example's platform on an Android phone whose person answers as set.</summary>
-        static void OnAndroid(Action<ExamplePlatform> play)
+        /// <summary>Plays the example's platform on a phone whose person answers as set.</summary>
+        static void OnPhone(RuntimePlatform phone, Action<ExamplePlatform> play)
         {
             Framework.Start();
-            NativeDevice.platform = RuntimePlatform.Android;
+            NativeDevice.platform = phone;
             try { play(new ExamplePlatform()); }
             finally { NativeDevice.platform = RuntimePlatform.LinuxPlayer; NativeDevice.accepts = true; NativeDevice.answer = ""; NativeDevice.androidSdk = 29; }
+        }
+        static void OnAndroid(Action<ExamplePlatform> play) => OnPhone(RuntimePlatform.Android, play);
+
+        [Fact]
+        public void On_an_iphone_the_platform_reaches_the_plug_in_and_push_registration_sends_the_token()
+        {
+            OnPhone(RuntimePlatform.IPhonePlayer, platform =>
+            {
+                NativeDevice.answer = "ABC-123";
+                platform.askForHardwareId();
+                Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId True ABC-123")));
+                NativeDevice.accepts = false;
+                NativeDevice.answer = "";
+                platform.showDialog("quit", "Quit", "Sure?", "Yes", "No");
+                Assert.True(Game.Until(() => Game.Logged("platform.showDialog False ")));
+                Assert.True(Game.Logged("[ios] showDialog(Quit, Sure?, Yes)"));
+                platform.showStatusBar();
+                platform.setStatusBarType(2);
+                Assert.True(Game.Logged("[ios] showStatusBar(false)") && Game.Logged("[ios] setStatusBarColor(2)"));
+                Assert.Equal("12.4", platform.osVersion);
+                Assert.Equal("iPhoneX", platform.getDeviceGeneration());
+                Assert.True(platform.requestStoreReview());
+
+                var platformBefore = com.zalrotor.domain.platforms.PlatformCom.ME;
+                com.zalrotor.domain.platforms.PlatformCom.ME = platform;
+                try
+                {
+                    com.zalrotor.domain.domain.store.PushController.ME.initiate();
+                    Assert.True(Game.Until(() => com.zalrotor.domain.domain.store.PushController.ME.hasToken && Game.Logged("[ios] clearBadgeIcon()")));
+                    Assert.True(Framework.Heard("PushTokenNotification[0aff42]"));
+                }
+                finally { com.zalrotor.domain.platforms.PlatformCom.ME = platformBefore; }
+            });
         }
 
         [Fact]
