@@ -380,6 +380,8 @@ namespace Thunder.Tests
             bool done = false;
             clip.OnCompleteAnimation(() => done = true);
             clip.Play();
+            Game.Seconds(0.05f);
+            clip.Play();
             Assert.Same(frames[0], clip.image.sprite);
             Game.Seconds(0.11f);
             Assert.Same(frames[1], clip.image.sprite);

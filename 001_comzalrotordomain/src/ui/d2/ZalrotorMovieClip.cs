@@ -36,6 +36,7 @@ namespace com.zalrotor.domain.ui.d2 {
 		}
 		
         public void Play() {
+            Pause();
             currentFrame = 0;
             var frequency = 1f / this.fps;
             UpdateSprite ();
