@@ -300,6 +300,8 @@ namespace Thunder.Tests
                 platform.showDialog("quit", "Quit", "Sure?", "Yes", "No");
                 Assert.True(Game.Until(() => Game.Logged("platform.showDialog False ")));
                 Assert.True(Game.Logged("[ios] showDialog(Quit, Sure?, Yes)"));
+                platform.socialShare("Join me", "http://127.0.0.1/invite", "card.png", "Invite");
+                Assert.True(Game.Until(() => Game.Logged("platform.showSocialSharing False ")));
                 platform.showStatusBar();
                 platform.setStatusBarType(2);
                 Assert.True(Game.Logged("[ios] showStatusBar(false)") && Game.Logged("[ios] setStatusBarColor(2)"));
@@ -311,8 +313,8 @@ namespace Thunder.Tests
                 com.zalrotor.domain.platforms.PlatformCom.ME = platform;
                 try
                 {
-                    com.zalrotor.domain.domain.store.PushController.ME.initiate();
-                    Assert.True(Game.Until(() => com.zalrotor.domain.domain.store.PushController.ME.hasToken && Game.Logged("[ios] clearBadgeIcon()")));
+                    platform.registerNotification();
+                    Assert.True(Game.Until(() => Game.Logged("[ios] clearBadgeIcon()")));
                     Assert.True(Framework.Heard("PushTokenNotification[0aff42]"));
                 }
                 finally { com.zalrotor.domain.platforms.PlatformCom.ME = platformBefore; }
