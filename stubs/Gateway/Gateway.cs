@@ -442,8 +442,7 @@ namespace Gateway
                     case "inbox": reply = Wire.Of<InboxxMessages>(new List<object> { Wire.Of<InboxxMessage>(++mNextRid, 0, Arg(1), string.Join(" ", words.Skip(2)), "OK", null, null) }); break;
                     default: return "unknown command " + words[0];
                 }
-                if (!mQueued.ContainsKey(pid)) mQueued[pid] = new List<object>();
-                mQueued[pid].Add(reply);
+                Queue(pid, reply);
                 return "queued for " + pid + ": " + reply;
             }
         }
