@@ -325,11 +325,19 @@ namespace UnityEngine.UI
             if (cells.Count == 0) return;
             var size = ((RectTransform)transform).rect.size;
             int FitIn(float room, float cell, float gap) => Math.Max(1, Mathf.FloorToInt((room + gap + 0.001f) / (cell + gap)));
-            int columns = constraint == Constraint.FixedColumnCount ? constraintCount
-                : constraint == Constraint.FixedRowCount ? Mathf.CeilToInt(cells.Count / (float)constraintCount)
-                : startAxis == Axis.Horizontal ? FitIn(size.x - padding.left - padding.right, cellSize.x, spacing.x) : 0;
-            int rows = constraint == Constraint.Flexible && startAxis == Axis.Vertical ? FitIn(size.y - padding.top - padding.bottom, cellSize.y, spacing.y) : Mathf.CeilToInt(cells.Count / (float)columns);
-            if (columns == 0) columns = Mathf.CeilToInt(cells.Count / (float)rows);
+            int columns, rows;
+            if (constraint == Constraint.Flexible && startAxis == Axis.Vertical)
+            {
+                rows = FitIn(size.y - padding.top - padding.bottom, cellSize.y, spacing.y);
+                columns = Mathf.CeilToInt(cells.Count / (float)rows);
+            }
+            else
+            {
+                columns = constraint == Constraint.FixedColumnCount ? constraintCount
+                    : constraint == Constraint.FixedRowCount ? Mathf.CeilToInt(cells.Count / (float)constraintCount)
+                    : FitIn(size.x - padding.left - padding.right, cellSize.x, spacing.x);
+                rows = Mathf.CeilToInt(cells.Count / (float)columns);
+            }
             for (int i = 0; i < cells.Count; i++)
             {
                 int column = startAxis == Axis.Horizontal ? i % columns : i / rows, row = startAxis == Axis.Horizontal ? i / columns : i % rows;
