@@ -43,7 +43,10 @@ namespace UnityEngine
             return sPlugin;
         }
 
-        /// <summary>A call of the iOS plug-in; the callback that the app registers is kept, as a device keeps it.</summary>
+        /// <summary>
+        /// A call of the iOS plug-in. The callback that the app registers is kept, as a device keeps it:
+        /// Marshal hands back the app's own delegate, and holding it keeps its native entry alive.
+        /// </summary>
         [UnmanagedCallersOnly]
         static void Ios(IntPtr call, IntPtr helper, IntPtr pointer, IntPtr text)
         {
