@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using com.zalrotor.domain.domain.i18n;
 using com.zalrotor.domain.domain.main;
+using com.zalrotor.domain.platforms;
 using com.zalrotor.domain.utils;
 using Xunit;
 
@@ -219,8 +220,8 @@ namespace Thunder.Tests
             EngineHost.Reset();
             var coins = new GameObject("Coins");
             var system = coins.AddComponent<ParticleSystem>();
-            new GameObject("Sparks").transform.SetParent(coins.transform);
-            var sparks = coins.transform.Find("Sparks").gameObject.AddComponent<ParticleSystem>();
+            var sparks = new GameObject("Sparks").AddComponent<ParticleSystem>();
+            sparks.transform.SetParent(coins.transform);
             var particle = coins.AddComponent<ZalrotorParticle>();
             var container = new GameObject("Container");
             container.transform.position = new Vector3(200, 100, 0);
@@ -309,15 +310,15 @@ namespace Thunder.Tests
                 Assert.Equal("iPhoneX", platform.getDeviceGeneration());
                 Assert.True(platform.requestStoreReview());
 
-                var platformBefore = com.zalrotor.domain.platforms.PlatformCom.ME;
-                com.zalrotor.domain.platforms.PlatformCom.ME = platform;
+                var platformBefore = PlatformCom.ME;
+                PlatformCom.ME = platform;
                 try
                 {
                     platform.registerNotification();
                     Assert.True(Game.Until(() => Game.Logged("[ios] clearBadgeIcon()")));
                     Assert.True(Framework.Heard("PushTokenNotification[0aff42]"));
                 }
-                finally { com.zalrotor.domain.platforms.PlatformCom.ME = platformBefore; }
+                finally { PlatformCom.ME = platformBefore; }
             });
         }
 
@@ -359,17 +360,15 @@ namespace Thunder.Tests
                 platform.showDialog("again", "Again", "Twice?", "Yes");
                 Assert.Equal(2, Dialogs());
 
-                PlayerPrefs.SetInt(PlatformCom_HardwareId, 0);
+                PlayerPrefs.SetInt(PlatformCom.LOCAL_ANDROID_ID_KEY, 0);
                 platform.askForHardwareId();
                 Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId False ")));
-                PlayerPrefs.DeleteKey(PlatformCom_HardwareId);
+                PlayerPrefs.DeleteKey(PlatformCom.LOCAL_ANDROID_ID_KEY);
                 NativeDevice.androidSdk = 22;
                 platform.setHardwareId();
                 Assert.True(Game.Until(() => Game.Logged("platform.setHardwareId True granted")));
             });
         }
-
-        const string PlatformCom_HardwareId = com.zalrotor.domain.platforms.PlatformCom.LOCAL_ANDROID_ID_KEY;
 
         [Fact]
         public void A_movie_clip_steps_its_frames_at_its_rate_and_a_mesh_plays_its_textures()
