@@ -38,6 +38,7 @@ namespace com.example
         /// <summary>What the caller does once, at its start.</summary>
         public static void start()
         {
+            StatsActions.init();
             new ExampleProfile();
             new ExampleVersions();
             Utils.PROPS["hid"] = ExampleProfile.hardwareId;

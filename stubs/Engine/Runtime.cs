@@ -81,16 +81,21 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1280;
-        public static int height => 720;
+        public static int width { get; private set; } = 1280;
+        public static int height { get; private set; } = 720;
         public static float dpi => 96;
         public static int sleepTimeout { get; set; }
         public static bool fullScreen { get; set; }
         public static ScreenOrientation orientation { get; set; }
         public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static Rect safeArea => new Rect(0, 0, width, height);
-        /// <summary>The stand-in's screen keeps its size.</summary>
-        public static void SetResolution(int width, int height, bool fullscreen) { }
+        /// <summary>The screen takes the size asked for, as a player's window does.</summary>
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
     }
     public struct Resolution { public int width, height; }
     public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }

@@ -44,6 +44,7 @@ namespace Thunder.Tests
             {
                 Gateway = NewGateway(FreePort(), sHeard);
                 Environment.SetEnvironmentVariable("FRAMEWORK_GATEWAY", Gateway.Address);
+                UnityEngine.EngineHost.PrefsPath = Game.NewPrefs();
                 Caller.start();
             }
             else if (!CredentialsServices.ME.welcomed) CredentialsServices.ME.hello();

@@ -117,17 +117,19 @@ namespace Thunder.Tests
         }
 
         [Fact]
-        public void A_bundle_that_fails_to_download_is_reported_and_fetched_again()
+        public void A_bundle_that_fails_to_download_is_reported_and_fetched_again_and_one_of_no_known_type_is_passed_over()
         {
             using (var server = new BundleServer())
             {
                 server.FailOnce.Add("sound");
                 var assets = Controller<ExampleAssets>();
-                bool loaded = false;
-                assets.LoadAssets(new[] { "generic", "sound" }, () => loaded = true);
+                bool loaded = false, cached = false;
+                assets.LoadAssets(new[] { "generic", "sound", "mystery" }, () => loaded = true);
                 Assert.True(Game.Until(() => loaded, 10));
-                Assert.True(Game.Logged("assetbundle download error"));
+                Assert.True(Game.Logged("assetbundle download error") && Game.Logged("unknown bundle type"));
                 Assert.Equal("click", assets.GetAsset<AudioClip>("click").name);
+                assets.CacheAssets(new[] { "mystery", "sound" }, () => cached = true);
+                Assert.True(Game.Until(() => cached, 10));
             }
         }
 

@@ -133,6 +133,13 @@ namespace Thunder.Tests
             FBControlller.ME.retrievePicture((sprite, id, type) => got = sprite, "4", "large", fallback);
             Assert.True(Game.Until(() => got != null, 5));
             Assert.Same(fallback, got);
+
+            // With no default sprite the cache holds nothing for it, and asking again loads it again.
+            int answers = 0;
+            FBControlller.ME.retrievePicture((sprite, id, type) => answers++, "5");
+            Assert.True(Game.Until(() => answers == 1, 5));
+            FBControlller.ME.retrievePicture((sprite, id, type) => answers++, "5");
+            Assert.True(Game.Until(() => answers == 2, 5));
         }
     }
 }

@@ -334,7 +334,7 @@ namespace Thunder.Tests
                 NativeDevice.answer = "";
                 platform.askForHardwareId();
                 Assert.True(Game.Until(() => Game.Logged("platform.askForHardwareId False ")));
-                Assert.True(Game.Logged("showDialog(android.app.Activity, com.elrilix.androidnativecom.NativeListener, askForHardwareId, "));
+                Assert.True(Game.Logged("showDialog(android.app.Activity, com.elrilix.androidnativecom.NativeListener, askForHardwareId, Personal Information, Your personal information"));
                 NativeDevice.accepts = true;
                 NativeDevice.answer = "353591000000111";
                 platform.setHardwareId();

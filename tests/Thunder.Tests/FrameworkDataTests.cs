@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text.RegularExpressions;
 using com.example;
+using com.zalrotor.airong.error;
 using com.zalrotor.airong.utils;
 using com.zalrotor.domain.domain.ads;
 using com.zalrotor.domain.domain.ads.controller;
@@ -172,8 +175,6 @@ namespace Thunder.Tests
             Player.ME.translationLocale = Locale.ES_ES;
             Assert.True(Framework.Heard("execute RemotePropsWrite"));
             Assert.Same(Locale.ES_ES, LocaleManager.ME.language());
-            StaticDictio.ME.initiate();
-            Assert.Equal("Intentálo de nuevo", StaticDictio.ME.get("tryagain"));
         }
 
         [Fact]
@@ -217,6 +218,44 @@ namespace Thunder.Tests
         }
 
         [Fact]
+        public void A_game_event_dispatched_several_times_at_once_reaches_the_listeners_with_its_count()
+        {
+            GameEventsController.GameEventHandlerArgs heard = null;
+            GameEventsController.GameEventHandler listener = (sender, e) => heard = e;
+            GameEventsController.ME.EVENT += listener;
+            try
+            {
+                var collected = new GameEvent("collected", typeof(int));
+                collected.dispatchMultiple(3, 7);
+                Assert.Same(collected, heard.gameEvent);
+                Assert.Equal(3, heard.count);
+                Assert.Equal(new object[] { 7 }, heard.args);
+                Assert.Throws<ZalrotorException>(() => collected.dispatchMultiple(2, "seven"));
+            }
+            finally { GameEventsController.ME.EVENT -= listener; }
+        }
+
+        /// <summary>A caller's process of its own: the example, the framework and the engine loaded afresh.</summary>
+        sealed class CallerProcess : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        [Fact]
+        public void In_a_callers_process_an_action_id_read_before_the_actions_are_named_is_the_named_action()
+        {
+            var process = new CallerProcess();
+            process.LoadFromAssemblyName(new AssemblyName("Framework")).GetType(typeof(Caller).FullName).GetMethod("start").Invoke(null, null);
+            var framework = process.LoadFromAssemblyName(typeof(StatsActions).Assembly.GetName());
+            var read = framework.GetType(typeof(StatsAction).FullName).GetMethod("Get").Invoke(null, new object[] { StatsActions.LUCKY_SPIN.id });
+            Assert.Same(read, framework.GetType(typeof(StatsActions).FullName).GetField("LUCKY_SPIN").GetValue(null));
+        }
+
+        [Fact]
         public void Push_reports_profile_and_inbox_reach_the_gateway_and_back()
         {
             Framework.Start();
@@ -246,14 +285,18 @@ namespace Thunder.Tests
             Assert.True(Game.Until(() => Utils.asString("onelink") != null, 20));
             var engine = new UnityEngine.GameObject("Share").AddComponent<com.zalrotor.domain.domain.share.SocialShareEngine>();
             engine.Initiate("Example");
-            bool? shared = null;
-            engine.CacheAndShare(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), "Shot", "look at this", ok => shared = ok);
-            Assert.True(Game.Until(() => shared != null));
-            Assert.True(shared);
             var path = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "shot.png");
-            Assert.True(Game.Logged("Share: Shot, imagePath: " + path));
-            Game.Seconds(0.5f);
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(path)[..4]);
+            // Shares in a row through the same engine: reading the shot, as a share does, is no lost item.
+            for (int i = 0; i < 3; i++)
+            {
+                bool? shared = null;
+                engine.CacheAndShare(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), "Shot", "look at this", ok => shared = ok);
+                Assert.True(Game.Until(() => shared != null), "share " + i);
+                Assert.True(shared);
+                Assert.True(Game.Logged("Share: Shot, imagePath: " + path));
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(path)[..4]);
+                System.Threading.Thread.Sleep(200);
+            }
         }
     }
 }

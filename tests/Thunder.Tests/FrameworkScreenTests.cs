@@ -82,6 +82,20 @@ namespace Thunder.Tests
             variants.SetCanvasProps(scaler);
             Assert.Equal(new Vector2(1536, 2048), scaler.referenceResolution);
             Assert.Equal(0, scaler.matchWidthOrHeight);
+
+            // A 4:3 screen of 1024 pixels takes the nearest tablet size and matches the width.
+            UnityEngine.Screen.SetResolution(1024, 768, false);
+            try
+            {
+                var other = new GameObject("Variants").AddComponent<com.example.ExampleVariants>();
+                other.Initiate();
+                Assert.False(other.DeviceIsLongRatio);
+                Assert.Equal("M1", other.GetSpriteVariant());
+                other.SetCanvasProps(scaler);
+                Assert.Equal(new Vector2(768, 1024), scaler.referenceResolution);
+                Assert.Equal(1, scaler.matchWidthOrHeight);
+            }
+            finally { UnityEngine.Screen.SetResolution(1280, 720, false); }
         }
 
         /// <summary>The caller's scene: a camera, the variants and the navigator's view.</summary>

@@ -424,6 +424,7 @@ namespace com.zalrotor.domain.asset
                 {
                     Utils.log("bundle name " + bundleName);
                     Utils.logError("unknown bundle type");
+                    downloadComplete++;
                     continue;
                 }
                 

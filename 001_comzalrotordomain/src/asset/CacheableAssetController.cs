@@ -127,6 +127,7 @@ namespace com.zalrotor.domain.asset
                 {
                     Utils.log("bundle name " + bundleName);
                     Utils.logError("unknown bundle type");
+                    downloadComplete++;
                 }
                 else
                 {
@@ -137,8 +138,8 @@ namespace com.zalrotor.domain.asset
                 }
             }
 
-            // This is the only join point. A name with an unresolved type starts no download, so
-            // the wait then depends on downloadComplete still reaching the full count.
+            // This is the only join point. A name with an unresolved type starts no download and
+            // counts as done, as a failed download does.
             yield return new WaitWhile(() => downloadComplete < bundleStrs.Count);
 
             if (downloadError)

@@ -141,6 +141,7 @@ namespace com.zalrotor.domain.domain.fb {
 			string key = makeKey(id, type);
 			loader = loadingKeys[key];
 
+			cache.Remove(key);
 			cache.Insert(0, key, sprite);
 			
 			if (cache.Count > MAX_CACHE_SIZE)
@@ -150,7 +151,7 @@ namespace com.zalrotor.domain.domain.fb {
 			}
 				
 
-			loadingKeys[key] = null;
+			loadingKeys.Remove(key);
          
 			loader.CALLBACK -= userPictureCallback;
 			loader.CALLBACK -= pictureCallback;

@@ -73,6 +73,11 @@ namespace com.zalrotor.domain.domain.gameevents
         }
         public void dispatchMultiple(int count, params object[] args) {
             validate(args);
+            GameEventsController.ME.dispatch(new GameEventsController.GameEventHandlerArgs {
+                gameEvent = this,
+                count = count,
+                args = args
+            });
         }
     }
 }

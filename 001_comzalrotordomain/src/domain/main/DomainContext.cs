@@ -40,6 +40,7 @@ namespace com.zalrotor.domain.domain.main
             PlatformCom.ME = factory.createPlatformCom();
             DeliverProblemHandler.ME = factory.createDeliverProblemHandler();
             StaticDictio.ME = factory.createStaticDictio();
+            StaticDictio.ME.initiate();
             AdsEngine.ME = factory.createAdEngine();
 
             Pinger.ME.start();

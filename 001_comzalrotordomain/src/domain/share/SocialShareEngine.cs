@@ -132,6 +132,8 @@ namespace com.zalrotor.domain.domain.share
 
 		private void cacheCompleted(object source, FileSystemEventArgs e)
 		{
+			if(string.IsNullOrEmpty(currentItemToCache)) return;
+
 			if(!pool.ContainsKey(currentItemToCache))
 			{
 				throw new ZalrotorException("SocialShare cached item lost");

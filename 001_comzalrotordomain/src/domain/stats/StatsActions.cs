@@ -26,11 +26,12 @@ namespace com.zalrotor.domain.domain.stats
         public static readonly StatsAction AD = new StatsAction(3004);
 
         /// <summary>
-        /// Empty; registration happens only through the field initializers, and one of them throws
-        /// if Get already created an action with the same id.
+        /// Runs the field initializers, so that the actions above are registered before Get creates
+        /// any; one of them throws if Get already created an action with the same id.
         /// </summary>
         public static void init()
         {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(StatsActions).TypeHandle);
         }
     }
 }
