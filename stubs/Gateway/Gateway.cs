@@ -177,7 +177,7 @@ namespace Gateway
                 if (mQueued.TryGetValue(pid, out var queued))
                 {
                     // The support chat's news go out as its recent activities, on its own requests.
-                    var news = queued.OfType<Wire>().Where(r => r.Is<AngieMessage>() || r.Is<AngieMetaMessage>()).ToList();
+                    var news = queued.OfType<Wire>().Where(IsSupport).ToList();
                     replies.AddRange(queued.Where(r => !news.Contains(r)));
                     queued.RemoveAll(r => !news.Contains(r));
                     if (support && news.Count > 0) { replies.Add(Wire.Of<AngieRecentActivities>("", news.Cast<object>().ToList())); queued.Clear(); }
@@ -268,11 +268,17 @@ namespace Gateway
         // ---- the chats ----
         static Wire User(int pid, string name, bool agent = false) => new Wire("xu", pid, null, name, agent ? "<MODERATOR>" : null, name, 1);
         Wire User(Account a) => User(a.pid, a.first);
+        static bool IsSupport(Wire reply) => reply.Is<AngieMessage>() || reply.Is<AngieMetaMessage>();
         static Wire Support(int pid, string text, Wire moderator, bool meta = false) => meta ? Wire.Of<AngieMetaMessage>("", pid, text, DateTime.UtcNow, moderator) : Wire.Of<AngieMessage>("", pid, text, DateTime.UtcNow, moderator);
 
         void Chats(Account me, Wire w, List<object> replies)
         {
-            if (w.Is<AngieLoadPlayer>()) replies.Add(Wire.Of<AngieChat>("", User(me), "en_US", 0, 0, me.support.Cast<object>().ToList()));
+            if (w.Is<AngieLoadPlayer>())
+            {
+                // The history holds what was queued for the chat: each message goes out once.
+                mQueued.GetValueOrDefault(me.pid)?.RemoveAll(r => r is Wire s && IsSupport(s));
+                replies.Add(Wire.Of<AngieChat>("", User(me), "en_US", 0, 0, me.support.Cast<object>().ToList()));
+            }
             else if (w.Is<AngiePostPlayer>())
             {
                 Log("  support " + me.pid + " posts: " + w[1]);
@@ -280,6 +286,9 @@ namespace Gateway
             }
             else if (w.Is<AngieKickoff>()) Queue(me.pid, Support(me.pid, "{\"kickoff\":{\"subject\":\"" + w[1] + "\"}}", null, true));
             else if (w.Is<AngieZipping>()) Queue(me.pid, Support(me.pid, "{\"zip\":{\"rating\":" + w[1] + "}}", null, true));
+            // The player read the agent's messages: the read mark goes into the player's chat.
+            else if (w.Is<AngieReadNotification>() && me.support.Any(m => m.Is<AngieMessage>() && m[4] != null))
+                Queue(me.pid, Support(me.pid, "{\"read\":{\"payload\":\"\"}}", null, true));
             else if (w.Is<ZappyLoad>())
             {
                 if (!mChats.Any(c => c.members.Any(m => m.pid == me.pid)))
@@ -344,7 +353,7 @@ namespace Gateway
             if (!mQueued.ContainsKey(pid)) mQueued[pid] = new List<object>();
             mQueued[pid].AddRange(replies);
             // The support chat keeps what was said, for its next load.
-            if (mAccounts.TryGetValue(pid, out var a)) a.support.AddRange(replies.OfType<Wire>().Where(r => r.Is<AngieMessage>() || r.Is<AngieMetaMessage>()));
+            if (mAccounts.TryGetValue(pid, out var a)) a.support.AddRange(replies.OfType<Wire>().Where(IsSupport));
         }
 
         Account AccountOf(Wire credential)

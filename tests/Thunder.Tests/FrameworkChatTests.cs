@@ -14,20 +14,29 @@ namespace Thunder.Tests
 {
     public class FrameworkChatTests
     {
-        static AngieChat sChat;
+        /// <summary>The support chat that the controller holds now: each load replaces it.</summary>
+        static AngieChat Chat => (AngieChat)typeof(AngieController).GetField("chat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(AngieController.ME);
 
         /// <summary>The support chat started and loaded, as the caller starts it.</summary>
         static AngieChat Support()
         {
             Framework.Start();
             AngieController.ME.initiate();
-            Assert.True(Game.Until(() => Game.Logged("angie.notifyAngieChat") || sChat != null, 10));
-            if (sChat == null) sChat = (AngieChat)typeof(AngieController).GetField("chat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(AngieController.ME);
+            Assert.True(Game.Until(() => Chat != null, 10));
             // Posting needs the server's word that the support is available, given again on each poll.
             var avail = typeof(AngieController).GetField("avail", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var old = avail.GetValue(AngieController.ME);
             Assert.True(Game.Until(() => avail.GetValue(AngieController.ME) != old, 20));
-            return sChat;
+            return Chat;
+        }
+
+        /// <summary>Loads the support chat again and gives the new one.</summary>
+        static AngieChat Reload()
+        {
+            var before = Chat;
+            AngieController.ME.reload();
+            Assert.True(Game.Until(() => Chat != before, 20));
+            return Chat;
         }
 
         static bool sZappy;
@@ -58,6 +67,28 @@ namespace Thunder.Tests
             foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angrn[null,", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
                 Assert.True(Framework.Heard(line), line);
             Assert.True(Game.Until(() => chat.isZipped(), 20));
+        }
+
+        [Fact]
+        public void An_agents_message_before_the_load_shows_once_and_the_players_read_leaves_nothing_unread()
+        {
+            Support();
+            try
+            {
+                Framework.Hello("support-newcomer");
+                Framework.Gateway.Command("agent Welcome aboard");
+                var chat = Reload();
+                Game.Seconds(0.5f);
+                Assert.Single(chat.messages, m => m.textt == "Welcome aboard");
+                Assert.Equal(1, chat.unreadMessages());
+                AngieController.ME.notifyRead();
+                Assert.True(Game.Until(() => chat.unreadMessages() == 0, 20));
+            }
+            finally
+            {
+                Framework.Hello(com.example.ExampleProfile.hardwareId);
+                Reload();
+            }
         }
 
         [Fact]
