@@ -60,11 +60,14 @@ namespace Thunder.Tests
             var mine = AngieController.ME.post("  My coins are gone\n");
             Assert.Equal("My coins are gone", mine.textt);
             Assert.True(Game.Until(() => Game.Logged("angie.notifyAngiePostStatus " + mine.receipt + " delivered=True"), 20));
+            // The read and the kickoff are two requests: the kickoff goes once the gateway has heard the read.
+            int reads = Framework.Count("execute angrn[null,");
             AngieController.ME.notifyRead();
+            Assert.True(Game.Until(() => Framework.Count("execute angrn[null,") > reads, 20));
             AngieController.ME.kickoff("STORE");
             Assert.True(Game.Until(() => chat.messages.Last() is AngieMetaMessage m && m.isKickoff(), 20));
             AngieController.ME.zip(5);
-            foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angrn[null,", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
+            foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
                 Assert.True(Framework.Heard(line), line);
             Assert.True(Game.Until(() => chat.isZipped(), 20));
         }
