@@ -91,6 +91,8 @@ namespace GameServer
                 else reply = Register(name);
                 var bytes = Encoding.UTF8.GetBytes(reply);
                 ctx.Response.StatusCode = status;
+                // Each registration closes its connection, so no idle one outlives a stopped server.
+                ctx.Response.KeepAlive = false;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();
             }

@@ -64,8 +64,10 @@ namespace Thunder.Tests
             Utils.PROPS["hid"] = hid;
             var welcome = "welcome crh:" + hid + " as pid ";
             int heard = Count(welcome);
+            var before = CredentialsServices.ME.welcome;
             CredentialsServices.ME.hello();
-            Assert.True(Game.Until(() => Count(welcome) > heard, 20), "no welcome for " + hid);
+            // Each welcome is a new object: the one applied after this hello, not one still in flight from before.
+            Assert.True(Game.Until(() => Count(welcome) > heard && CredentialsServices.ME.welcome != before, 20), "no welcome for " + hid);
             int pid = int.Parse(Line(welcome).Substring(Line(welcome).IndexOf(welcome) + welcome.Length));
             Assert.True(Game.Until(() => CredentialsServices.ME.identity.pid == pid && Player.ME?.uinfo?.pid == pid, 20));
             return pid;

@@ -56,7 +56,7 @@ namespace Thunder.Tests
                 Assert.True(Game.Until(() => GameHud.ME != null));
                 Game.Frames(2);
 
-                Assert.True(online.Received("NAME: Alice"));
+                Assert.True(Game.Until(() => online.Received("NAME: Alice")));
                 Assert.NotNull(Game.Find("Map0(Clone)"));
                 Assert.Null(StartMenu.ME);
                 Assert.Null(Game.Find("StartMenu(Clone)"));

@@ -83,6 +83,8 @@ namespace Thunder.Tests
                 Game.Join("Alice");
                 Arm(Player.ME.pid, 4);
                 Player.ME.transform.position = Vector3.zero;
+                // The camera follows 10% of the way each fixed step: it settles on the player before the drag is read through it.
+                Game.Seconds(2);
 
                 Drag(new Vector2(900, 360), new Vector2(900, 460), 5);
                 var aim = Player.ME.transform.Find("WeaponParent").localPosition;
