@@ -60,10 +60,9 @@ namespace Thunder.Tests
             var mine = AngieController.ME.post("  My coins are gone\n");
             Assert.Equal("My coins are gone", mine.textt);
             Assert.True(Game.Until(() => Game.Logged("angie.notifyAngiePostStatus " + mine.receipt + " delivered=True"), 20));
-            // The read and the kickoff are two requests: the kickoff goes once the gateway has heard the read.
-            int reads = Framework.Count("execute angrn[null,");
+            // The read and the kickoff are two requests: the kickoff goes once the read mark is in the chat.
             AngieController.ME.notifyRead();
-            Assert.True(Game.Until(() => Framework.Count("execute angrn[null,") > reads, 20));
+            Assert.True(Game.Until(() => chat.messages.Last() is AngieMetaMessage m && m.meta.isRead(), 20));
             AngieController.ME.kickoff("STORE");
             Assert.True(Game.Until(() => chat.messages.Last() is AngieMetaMessage m && m.isKickoff(), 20));
             AngieController.ME.zip(5);

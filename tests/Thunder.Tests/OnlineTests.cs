@@ -27,6 +27,8 @@ namespace Thunder.Tests
                 Assert.Equal(new Vector2(settings.x / 100f, settings.y / 100f), (Vector2)Player.ME.transform.position);
                 Assert.Equal(online.Server.RoomPort, settings.port);
 
+                // A real restart ends the process and its socket; here the old socket lives on, so it connects first.
+                Assert.True(Game.Until(() => GameHud.ME != null));
                 Game.Boot(keepPrefs: true);
                 Assert.Equal("Alice", Game.Find("InputField").GetComponent<InputField>().text);
             }
@@ -77,6 +79,7 @@ namespace Thunder.Tests
             {
                 var ctx = http.GetContext();
                 var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
+                ctx.Response.KeepAlive = false;
                 ctx.Response.OutputStream.Write(reply, 0, reply.Length);
                 ctx.Response.Close();
             }) { IsBackground = true }.Start();
@@ -107,21 +110,25 @@ namespace Thunder.Tests
                 {
                     var ctx = http.GetContext();
                     var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
+                    ctx.Response.KeepAlive = false;
                     ctx.Response.OutputStream.Write(reply, 0, reply.Length);
                     ctx.Response.Close();
                 }
             }) { IsBackground = true }.Start();
-            Game.Boot();
-            for (int i = 0; i < 2; i++)
+            try
             {
-                Assert.True(Game.Until(() => Game.Find("ButtonPlay").GetComponent<ZalrotorButton>().IsEnabled));
-                Game.Click("ButtonPlay");
-                Assert.True(Game.Until(() => Game.Find("ButtonClose") != null), "no failure popup, try " + (i + 1));
-                Game.Seconds(1);
-                Game.Click("ButtonClose");
-                Assert.Null(Game.Find("ConnectingPopup(Clone)"));
+                Game.Boot();
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.True(Game.Until(() => Game.Find("ButtonPlay").GetComponent<ZalrotorButton>().IsEnabled));
+                    Game.Click("ButtonPlay");
+                    Assert.True(Game.Until(() => Game.Find("ButtonClose") != null), "no failure popup, try " + (i + 1));
+                    Game.Seconds(1);
+                    Game.Click("ButtonClose");
+                    Assert.Null(Game.Find("ConnectingPopup(Clone)"));
+                }
             }
-            http.Close();
+            finally { http.Close(); }
 
             using (var online = new Online())
             {
