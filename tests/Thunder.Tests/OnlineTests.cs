@@ -68,21 +68,30 @@ namespace Thunder.Tests
             }
         }
 
-        [Fact]
-        public void A_room_that_refuses_turns_the_popup_to_its_failure()
+        /// <summary>Registration answers <paramref name="times"/> times, but nothing listens on the room's port.</summary>
+        static HttpListener Registers(int times)
         {
-            // Registration answers, but nothing listens on the room's port.
             var http = new HttpListener();
             http.Prefixes.Add("http://127.0.0.1:8080/");
             http.Start();
             new Thread(() =>
             {
-                var ctx = http.GetContext();
-                var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
-                ctx.Response.KeepAlive = false;
-                ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-                ctx.Response.Close();
+                for (int i = 0; i < times; i++)
+                {
+                    var ctx = http.GetContext();
+                    var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
+                    ctx.Response.KeepAlive = false;
+                    ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+                    ctx.Response.Close();
+                }
             }) { IsBackground = true }.Start();
+            return http;
+        }
+
+        [Fact]
+        public void A_room_that_refuses_turns_the_popup_to_its_failure()
+        {
+            var http = Registers(1);
             try
             {
                 Game.Boot();
@@ -100,21 +109,7 @@ namespace Thunder.Tests
         [Fact]
         public void The_failure_popup_closes_each_time_and_a_later_try_enters_the_round()
         {
-            // Registration answers twice, but nothing listens on the room's port.
-            var http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:8080/");
-            http.Start();
-            new Thread(() =>
-            {
-                for (int i = 0; i < 2; i++)
-                {
-                    var ctx = http.GetContext();
-                    var reply = System.Text.Encoding.UTF8.GetBytes("9,28999,100,200,1,0,Alice");
-                    ctx.Response.KeepAlive = false;
-                    ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-                    ctx.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
+            var http = Registers(2);
             try
             {
                 Game.Boot();
