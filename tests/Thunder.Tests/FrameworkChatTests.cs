@@ -66,7 +66,7 @@ namespace Thunder.Tests
             AngieController.ME.kickoff("STORE");
             Assert.True(Game.Until(() => chat.messages.Last() is AngieMetaMessage m && m.isKickoff(), 20));
             AngieController.ME.zip(5);
-            foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
+            foreach (var line in new[] { "support " + CredentialsServices.ME.identity.pid + " posts: My coins are gone", "execute angrn[null,", "execute angko[null,STORE,", "execute angzi[{\"pid\":" })
                 Assert.True(Framework.Heard(line), line);
             Assert.True(Game.Until(() => chat.isZipped(), 20));
         }
