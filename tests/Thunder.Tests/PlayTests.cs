@@ -297,6 +297,15 @@ namespace Thunder.Tests
                 Game.Seconds(0.6f);
                 Assert.Equal(40, Object.FindObjectsOfType<KillFeed>().Count(k => k.isUsing()));
                 Assert.False(Game.Logged("ArgumentOutOfRangeException"));
+
+                // A kill that arrives after its killer left still names the killer.
+                Server(new PlayerUnregister(), 78);
+                Game.Frames(1);
+                Server(new PlayerKilled(78), 77);
+                Game.Seconds(0.6f);
+                var newest = Object.FindObjectsOfType<KillFeed>().Where(k => k.isUsing()).OrderBy(k => k.rectTransform.anchoredPosition.y).First();
+                Assert.Equal("Carl", newest.transform.Find("Killer").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.False(Game.Logged("NullReferenceException"));
             }
         }
 

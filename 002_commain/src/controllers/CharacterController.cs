@@ -59,7 +59,6 @@ namespace com.main.controllers
             var character = GetCharacter(pid);
             if (character == null) return;
 
-            mListCharacters.Remove(character);
             UnityEngine.Object.Destroy(character.gameObject);
         }
 
@@ -130,7 +129,7 @@ namespace com.main.controllers
         {
             if (Player.ME != null && pid == Player.ME.pid) return Player.ME;
 
-            var c = mListCharacters.Find(x => x.pid == pid);
+            var c = mListCharacters.FindLast(x => x.pid == pid);
 
             if (c == null)
             {
