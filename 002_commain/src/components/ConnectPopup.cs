@@ -13,7 +13,7 @@ namespace com.main.components
         private ZalrotorButton mButtonClose;
         private ZalrotorText mTextConnect;
 
-        private string mStringConnet = "Connecting...";
+        private string mStringConnect = "Connecting...";
         private int animIndex = 1;
         private RectTransform mAnimConnecting;
         private RectTransform mAnimFail;
@@ -74,7 +74,7 @@ namespace com.main.components
 
         private void ConnectAnim()
         {
-            mTextConnect.text = mStringConnet.Substring(0, animIndex);
+            mTextConnect.text = mStringConnect.Substring(0, animIndex);
             animIndex++;
             if (animIndex > 13)
                 animIndex = 1;

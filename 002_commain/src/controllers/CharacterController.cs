@@ -62,13 +62,13 @@ namespace com.main.controllers
             UnityEngine.Object.Destroy(character.gameObject);
         }
 
-        public void Respawn(int pid, Vector2 position, int weapon, int weapondId)
+        public void Respawn(int pid, Vector2 position, int weapon, int weaponId)
         {
             var character = GetCharacter(pid);
             if (character == null) return;
 
             character.Respawn(position);
-            CreateWeaponForCharacter(pid, weapon, weapondId);
+            CreateWeaponForCharacter(pid, weapon, weaponId);
         }
 
         public void KillCharacter(int pid)

@@ -28,7 +28,7 @@ namespace com.main.moviment
         {
             get
             {
-                float angle = (float)(Mathf.Atan2(-this.Direction.x, this.Direction.y) / 3.1415927f * 180f);
+                float angle = Mathf.Atan2(-this.Direction.x, this.Direction.y) / Mathf.PI * 180f;
                 if (angle < 0f)
                 {
                     angle += 360f;
@@ -146,7 +146,7 @@ namespace com.main.moviment
 
         private bool ValidPosition(Vector2 pos)
         {
-            if ((this.Type == JoystickController.JoystickType.WALK && pos.x > (float)Screen.width / 2f) || (this.Type == JoystickController.JoystickType.ATTACK && pos.x < (float)Screen.width / 2f))
+            if ((this.Type == JoystickController.JoystickType.WALK && pos.x > Screen.width / 2f) || (this.Type == JoystickController.JoystickType.ATTACK && pos.x < Screen.width / 2f))
             {
                 return false;
             }

@@ -12,21 +12,21 @@ namespace com.main.player
 
     public class PlayerHealth : ThunderComponent
     {
-        private int mHeath = 100;
+        private int mHealth = 100;
 
-        private SpriteRenderer mHeathBar;
+        private SpriteRenderer mHealthBar;
 
         protected void Awake()
         {
-            this.mHeathBar = base.TransformChildGetComponent<SpriteRenderer>(this, "HeathBar");
+            this.mHealthBar = base.TransformChildGetComponent<SpriteRenderer>(this, "HeathBar");
         }
 
-        public void UpdateHealth(int heath, Character damageDealer)
+        public void UpdateHealth(int health, Character damageDealer)
         {
-            this.mHeath = heath;
-            if (this.mHeath <= 0)
+            this.mHealth = health;
+            if (this.mHealth <= 0)
             {
-                this.mHeath = 0;
+                this.mHealth = 0;
                 NotifyDeath(damageDealer);
             }
             this.UpdateHealthBar();
@@ -34,12 +34,12 @@ namespace com.main.player
 
         public void GetHit(int damage, Character damageDealer)
         {
-            this.UpdateHealth(this.mHeath - damage, damageDealer);
+            this.UpdateHealth(this.mHealth - damage, damageDealer);
         }
 
         private void UpdateHealthBar()
         {
-            this.mHeathBar.transform.localScale = new Vector3((float)this.mHeath / 100f, 1f, 1f);
+            this.mHealthBar.transform.localScale = new Vector3(this.mHealth / 100f, 1f, 1f);
         }
 
         private void NotifyDeath(Character damageDealer)

@@ -10,7 +10,7 @@ namespace com.main.utils
 {
     public class ThunderSoundController : SoundController
     {
-        public new static ThunderSoundController MEE => (ThunderSoundController)ME;
+        public static ThunderSoundController MEE => (ThunderSoundController)ME;
 
         public void PlayFx(GameObject obj, AudioClip clip, float volume = 1f)
         {

@@ -54,8 +54,8 @@ namespace com.main.utils
         {
             // For an unknown id, GetWeaponTypeById returns null, and MakeGenericMethod then
             // throws.
-            var fooRef = typeof(ThunderInstantiator).GetMethod("Instantiate");
-            var generic = fooRef.MakeGenericMethod(new Type[]{GetWeaponTypeById(id)});
+            var instantiateMethod = typeof(ThunderInstantiator).GetMethod("Instantiate");
+            var generic = instantiateMethod.MakeGenericMethod(new Type[]{GetWeaponTypeById(id)});
             
             // The arguments follow Instantiate's order: the position is boxed for its nullable
             // Vector2 parameter, and null is the parent.

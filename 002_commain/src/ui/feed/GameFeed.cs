@@ -16,11 +16,11 @@ namespace com.main.ui.feed
 
         private void Awake() => mFeedParent = TransformChildGetComponent<Transform>(transform, "List");
 
-        public void PlayerKilled(string killer, string killed) => CrateElement<KillFeed>(killer, killed);
+        public void PlayerKilled(string killer, string killed) => CreateElement<KillFeed>(killer, killed);
 
-        public void Message(string message) => CrateElement<MessageFeed>(message);
+        public void Message(string message) => CreateElement<MessageFeed>(message);
 
-        private T CrateElement<T>(params string[] messages) where T : FeedElement
+        private T CreateElement<T>(params string[] messages) where T : FeedElement
         {
             var obj = ThunderInstantiator.Instantiate<T>(null, mFeedParent);
             obj.Bump();

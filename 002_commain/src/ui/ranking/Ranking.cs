@@ -22,7 +22,7 @@ namespace com.main.ui.ranking
             this.mMyScore = base.TransformChildAddComponent<RankingScoreElement>(base.transform, "Score");
             this.mScorePosition = base.TransformChildAddComponent<ZalrotorText>(base.transform, "ScorePosition");
             this.mWeapon = base.TransformChildAddComponent<ZalrotorImage>(base.transform, "Character/Weapon");
-            this.mCharacterPostion = base.TransformChildGetComponent<Transform>(base.transform, "Character");
+            this.mCharacterPosition = base.TransformChildGetComponent<Transform>(base.transform, "Character");
             this.mClose = base.TransformChildAddComponent<ZalrotorButton>(base.transform, "BackgroundColor");
             this.mClose.AddClickEvent(new UnityEngine.Events.UnityAction(this.OnClose),
                     ZalrotorButton.FeedbackEventTypes.FADE, 0f, 0f);
@@ -57,7 +57,7 @@ namespace com.main.ui.ranking
                 }
             }
             if (this.mCharacter != null) Destroy(this.mCharacter);
-            this.mCharacter = Instantiate(ThunderAssetController.GetGameObject("Character" + Player.ME.skin), this.mCharacterPostion);
+            this.mCharacter = Instantiate(ThunderAssetController.GetGameObject("Character" + Player.ME.skin), this.mCharacterPosition);
             base.TransformChildGetComponent<SpriteRenderer>(this.mCharacter, "Skin").sortingOrder = 1001;
             this.mWeapon.SetSprite(ThunderAssetController.GetSprite(GetWeaponSpriteName((Player.ME.playerWeapon.weapon.id))), true);
         }
@@ -72,7 +72,7 @@ namespace com.main.ui.ranking
 
         private ZalrotorImage mWeapon;
 
-        private Transform mCharacterPostion;
+        private Transform mCharacterPosition;
 
         private GameObject mCharacter;
     }

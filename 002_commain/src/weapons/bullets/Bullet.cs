@@ -36,7 +36,7 @@ namespace com.main.weapons.bullets
         public void SetBulletSpec(BulletSpec bulletSpec)
         {
             this.bulletSpec = bulletSpec;
-            mSpriteRenderer.sprite = bulletSpec.bulletSpite;
+            mSpriteRenderer.sprite = bulletSpec.bulletSprite;
             // A reused bullet may still carry a collider from its last sprite, so it is replaced.
             if (mPolygonCollider2D != null) Destroy(mPolygonCollider2D);
             mPolygonCollider2D = gameObject.AddComponent<PolygonCollider2D>();

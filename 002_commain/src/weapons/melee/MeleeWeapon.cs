@@ -18,14 +18,14 @@ namespace com.main.weapons.melee
 
             var joystick = JoystickController.ME.GetJoystickByType(JoystickController.JoystickType.ATTACK);
             var initialPosition = (Vector2) transform.localPosition;
-            var penalPosition = initialPosition + joystick.Direction * weaponSpecc.stab;
+            var thrustPosition = initialPosition + joystick.Direction * weaponSpecc.stab;
             // The x offset flips sign depending on which half of the circle the joystick angle
             // falls in.
-            penalPosition.x *= (joystick.Angle < 180) ? -1 : 1;
+            thrustPosition.x *= (joystick.Angle < 180) ? -1 : 1;
             
             // Each leg of the thrust takes 0.4 of executeRate.
             DOTween.Sequence()
-                .Append(transform.DOLocalMove(penalPosition, weaponSpecc.executeRate * 0.4f))
+                .Append(transform.DOLocalMove(thrustPosition, weaponSpecc.executeRate * 0.4f))
                 .Append(transform.DOLocalMove(initialPosition, weaponSpecc.executeRate * 0.4f))
                 .OnComplete(() => attacking = false);
         }
@@ -42,10 +42,10 @@ namespace com.main.weapons.melee
             
             transform.rotation = Quaternion.Euler(rotation);
             
-            var penalRotation = rotation;
-            penalRotation.z -= weaponSpecc.angle * (rotation.z < 180 ? -1 : 1);
+            var endRotation = rotation;
+            endRotation.z -= weaponSpecc.angle * (rotation.z < 180 ? -1 : 1);
 
-            transform.DORotate(penalRotation, weaponSpecc.executeRate * 0.8f)
+            transform.DORotate(endRotation, weaponSpecc.executeRate * 0.8f)
                 .OnComplete(() => attacking = false);
         }
     }

@@ -18,19 +18,19 @@ namespace com.main.weapons.ranged
             base.Execute();
             attacking = true;
 
-            var ranAngle = transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
+            var radAngle = transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
 
             // Rotation 0 points up; a rotation of 90 degrees gives (-1, 0), pointing left.
-            var direction = new Vector2(-Mathf.Sin(ranAngle), Mathf.Cos(ranAngle));
+            var direction = new Vector2(-Mathf.Sin(radAngle), Mathf.Cos(radAngle));
 
             var initialPosition = (Vector2) transform.localPosition;
-            var penalPosition = initialPosition - ((direction * 2) * ((transform.rotation.eulerAngles.z < 180) ? -1 : 1));
+            var recoilPosition = initialPosition - ((direction * 2) * ((transform.rotation.eulerAngles.z < 180) ? -1 : 1));
 
             Shoot(direction);
             
             // Each recoil leg lasts a tenth of executeRate, which is 0.02 s at a rate of 0.2.
             DOTween.Sequence()
-                   .Append(transform.DOLocalMove(penalPosition, weaponSpecc.executeRate * 0.1f))
+                   .Append(transform.DOLocalMove(recoilPosition, weaponSpecc.executeRate * 0.1f))
                    .Append(transform.DOLocalMove(initialPosition, weaponSpecc.executeRate * 0.1f))
                    .OnComplete(() => attacking = false);
         }

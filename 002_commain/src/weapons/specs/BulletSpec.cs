@@ -9,14 +9,14 @@ namespace com.main.weapons.specs
 {
     public class BulletSpec
     {
-        public Sprite bulletSpite { get; private set; }
+        public Sprite bulletSprite { get; private set; }
         public float speed { get; private set; }
         public float timeToDestroy { get; private set; }
         public int damage { get; private set; }
 
-        public BulletSpec(Sprite bulletSpite, float speed, float timeToDestroy, int damage)
+        public BulletSpec(Sprite bulletSprite, float speed, float timeToDestroy, int damage)
         {
-            this.bulletSpite = bulletSpite;
+            this.bulletSprite = bulletSprite;
             this.speed = speed;
             this.timeToDestroy = timeToDestroy;
             this.damage = damage;
@@ -24,7 +24,7 @@ namespace com.main.weapons.specs
 
         public override string ToString()
         {
-            return $"BULLET: {bulletSpite.name} || speed: {speed} || time: {timeToDestroy} || damage: {damage}";   
+            return $"BULLET: {bulletSprite.name} || speed: {speed} || time: {timeToDestroy} || damage: {damage}";   
         }
     }
 }

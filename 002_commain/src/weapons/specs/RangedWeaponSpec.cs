@@ -9,8 +9,8 @@ namespace com.main.weapons.specs
     {
         public BulletSpec bulletSpec;
 
-        public RangedWeaponSpec(string name, int damage, Sprite weaponSprite, float executeRate, string executionAudioname, BulletSpec bulletSpec) 
-            : base(name, damage, weaponSprite, executeRate, executionAudioname)
+        public RangedWeaponSpec(string name, int damage, Sprite weaponSprite, float executeRate, string executionAudioName, BulletSpec bulletSpec) 
+            : base(name, damage, weaponSprite, executeRate, executionAudioName)
         {
             this.bulletSpec = bulletSpec;
         }
