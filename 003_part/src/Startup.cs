@@ -28,7 +28,7 @@ public class Startup : UnityEngine.MonoBehaviour
         com.main.dto.DtoRegistry.start();
 
         // The engine goes on this Startup object, so it lives and dies with it.
-        com.main.engine.EngineController engineController = gameObject.AddComponent<com.main.engine.EngineController>();
+        gameObject.AddComponent<com.main.engine.EngineController>();
 
         // Colisão de Layers, para layers que não tenham
         UnityEngine.Physics2D.IgnoreLayerCollision(8, 8, true);
