@@ -158,7 +158,7 @@ namespace com.zalrotor.domain.asset
                     continue;
                 print += "\nBundle in " + key;
 
-                print = ab.GetAllAssetNames().Aggregate(print, (current1, t) => current1 + ("\nAssets Names : " + t));
+                print = ab.GetAllAssetNames().Aggregate(print, (current, t) => current + ("\nAssets Names : " + t));
             }
 
             return print;

@@ -171,8 +171,8 @@ namespace com.zalrotor.domain.asset
             assetName = assetName.ToLower();
 
             // if it's cached, just return it
-            if (assets.TryGetValue(typeof(T), out var dictis) &&
-                dictis.TryGetValue(assetName, out var aObj))
+            if (assets.TryGetValue(typeof(T), out var assetsOfType) &&
+                assetsOfType.TryGetValue(assetName, out var aObj))
                 return (T) (object) aObj;
 
             // if it's not cached, the tries to load it from the right place

@@ -257,15 +257,15 @@ namespace com.zalrotor.domain.controllers {
             }
         }
 
-        public void PlayFx( [NotNull] AudioClip efxName, float volume = 1, float delay = 0 ) {
+        public void PlayFx( [NotNull] AudioClip clip, float volume = 1, float delay = 0 ) {
             if ( this.initiated ) {
-                if ( efxName == null ) {
+                if ( clip == null ) {
                     Utils.logWarning("sound is null");
                     return;
                 }
 
                 AudioSource src = gameObject.AddComponent<AudioSource>();
-                src.clip = efxName;
+                src.clip = clip;
                 src.volume = volume;
                 src.PlayDelayed( delay );
                 src.mute = this.EfxMute;
@@ -277,15 +277,15 @@ namespace com.zalrotor.domain.controllers {
             }
         }
 
-        public void PlayVoice( [NotNull]AudioClip voiceName, float volume = 1, float delay = 0 ) {
+        public void PlayVoice( [NotNull]AudioClip clip, float volume = 1, float delay = 0 ) {
             if ( this.initiated ) {
-                if ( voiceName == null ) {
+                if ( clip == null ) {
                     Utils.logWarning("sound is null");
                     return;
                 }
 
                 AudioSource src = gameObject.AddComponent<AudioSource>();
-                src.clip = voiceName;
+                src.clip = clip;
                 src.volume = volume;
                 src.PlayDelayed( delay );
                 src.mute = this.voiceMute;

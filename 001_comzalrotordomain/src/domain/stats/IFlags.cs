@@ -48,15 +48,15 @@ namespace com.zalrotor.domain.domain.stats
 
         public override void ReadExternal(IDataInput input)
         {
-            List<int> kk = input.ReadListInt();
-            List<int> vv = input.ReadListInt();
+            List<int> keys = input.ReadListInt();
+            List<int> values = input.ReadListInt();
             // Keys and values arrive as parallel lists that must match in length; a repeated key
             // keeps its last value.
-            if (kk.Count != vv.Count)
+            if (keys.Count != values.Count)
                 throw new Exception();
 
-            for (int i = 0; i < kk.Count; i++)
-                flags[kk[i]] = new Cheater(vv[i]);
+            for (int i = 0; i < keys.Count; i++)
+                flags[keys[i]] = new Cheater(values[i]);
         }
     }
 }

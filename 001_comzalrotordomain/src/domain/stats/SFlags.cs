@@ -33,14 +33,14 @@ namespace com.zalrotor.domain.domain.stats
 
         public override void ReadExternal(IDataInput input)
         {
-            List<int> kk = input.ReadListInt();
-            List<string> vv = input.ReadList<string>();
-            if (kk.Count != vv.Count)
+            List<int> keys = input.ReadListInt();
+            List<string> values = input.ReadList<string>();
+            if (keys.Count != values.Count)
                 throw new Exception();
 
             // A repeated key keeps its last value.
-            for (int i = 0; i < kk.Count; i++)
-                flags[kk[i]] = vv[i];
+            for (int i = 0; i < keys.Count; i++)
+                flags[keys[i]] = values[i];
         }
     }
 }

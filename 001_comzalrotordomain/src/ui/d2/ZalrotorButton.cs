@@ -33,7 +33,7 @@ namespace com.zalrotor.domain.ui.d2 {
 		public Button current;
 		public Vector2 lastInputPosition;
 
-		private Color lockeColor = ColorUtils.ColorHEX(0xFFFFFF, 1f);
+		private Color lockedColor = ColorUtils.ColorHEX(0xFFFFFF, 1f);
 		private Color unlockedColor = ColorUtils.ColorHEX(0xFFFFFF, 1f);
 		private ButtonTypeState buttonEnabled = ButtonTypeState.NONE;
 		private ButtonTypeState disabledTypes = ButtonTypeState.NONE;

@@ -109,7 +109,7 @@ namespace com.zalrotor.domain.ui.d2 {
 			} else {
 				go = parent != null ?
 					ZalrotorInstantiator.Instantiate (this, ac.GetAsset<GameObject>(id), parent.transform) :
-					GameObject.Instantiate(ac.GetAsset<GameObject>(id)) as GameObject;
+					GameObject.Instantiate(ac.GetAsset<GameObject>(id));
 			}
 			if ("" != objName) go.name = objName;
 			return go;

@@ -25,9 +25,9 @@ namespace com.zalrotor.domain.ui.d2 {
 		public ZalrotorImage SetSlicedSprite (Sprite sprite) {
 			this.image.type = Image.Type.Sliced;
 
-			if (SetSlicedSprite_sprite != null) Destroy(SetSlicedSprite_sprite);
-			SetSlicedSprite_sprite = Sprite.Create(sprite.texture, sprite.rect, sprite.pivot, VariantController.ME.PixelsPerUnit, 0, SpriteMeshType.Tight, sprite.border);
-			this.image.sprite = SetSlicedSprite_sprite;
+			if (slicedSprite != null) Destroy(slicedSprite);
+			slicedSprite = Sprite.Create(sprite.texture, sprite.rect, sprite.pivot, VariantController.ME.PixelsPerUnit, 0, SpriteMeshType.Tight, sprite.border);
+			this.image.sprite = slicedSprite;
 			this.image.sprite.name = sprite.name;
 			this.image.preserveAspect = false;
 			return this;
@@ -47,10 +47,10 @@ namespace com.zalrotor.domain.ui.d2 {
 		public void Enable () { this.image.enabled = true; }
 		public void Disable () { this.image.enabled = false; }
 
-        private Sprite SetSlicedSprite_sprite;
+        private Sprite slicedSprite;
 
         public override void OnDestroy() {
-			Destroy (SetSlicedSprite_sprite);
+			Destroy (slicedSprite);
 			base.OnDestroy();
 		}
 	}

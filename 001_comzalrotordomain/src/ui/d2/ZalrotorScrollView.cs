@@ -17,7 +17,7 @@ namespace com.zalrotor.domain.ui.d2
 
         ItemType itemType;
         ScrollRect scrollRect;
-        RectTransform contentConainer;
+        RectTransform contentContainer;
         GridLayoutGroup glg;
 
         UnityAction<GameObject> notifyClick;
@@ -52,8 +52,8 @@ namespace com.zalrotor.domain.ui.d2
                     scrollRect.vertical = true;
                     break;
             }
-            contentConainer = this.TransformChildGetComponent<RectTransform>(transform.Find("Viewport"),"Content");
-            glg = contentConainer.GetComponent<GridLayoutGroup>();
+            contentContainer = this.TransformChildGetComponent<RectTransform>(transform.Find("Viewport"),"Content");
+            glg = contentContainer.GetComponent<GridLayoutGroup>();
             if (gSettings != null)
                 SetGrid(gSettings);
         }
@@ -95,7 +95,7 @@ namespace com.zalrotor.domain.ui.d2
                     zalrotorBtn.Enable(true, .8f);
                     break;
             }
-            item.transform.SetParent(contentConainer);
+            item.transform.SetParent(contentContainer);
             itemList.Add(item);
         }
 
