@@ -12,7 +12,7 @@ namespace com.main.player
 
     public class PlayerHealth : ThunderComponent
     {
-        private int mHealth = 100;
+        private int mHealth = Player.MAX_HEALTH;
 
         private SpriteRenderer mHealthBar;
 
@@ -39,7 +39,7 @@ namespace com.main.player
 
         private void UpdateHealthBar()
         {
-            this.mHealthBar.transform.localScale = new Vector3(this.mHealth / 100f, 1f, 1f);
+            this.mHealthBar.transform.localScale = new Vector3((float)this.mHealth / Player.MAX_HEALTH, 1f, 1f);
         }
 
         private void NotifyDeath(Character damageDealer)

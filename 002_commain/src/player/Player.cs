@@ -16,7 +16,7 @@ namespace com.main.player
 
         public static Player ME;
 
-        private const int MAX_HEALTH = 100;
+        public const int MAX_HEALTH = 100;
 
         public PlayerHealth health;
 
