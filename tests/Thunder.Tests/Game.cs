@@ -32,7 +32,7 @@ namespace Thunder.Tests
             return dir;
         }
 
-        public static string Resources => Path.Combine(Root(), "002_commain", "Resources");
+        public static string Resources => Path.Combine(Root(), "Resources");
         public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "thunder-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 
         /// <summary>A fresh scene with Startup, after its first frame; PlayerPrefs start empty unless kept.</summary>
