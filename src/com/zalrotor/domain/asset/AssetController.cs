@@ -224,8 +224,8 @@ namespace com.zalrotor.domain.asset
             }
 
             foreach (var t in allAtlas)
-            foreach (var t1 in t)
-                spriteHash[t1.name] = t1;
+            foreach (var spr in t)
+                spriteHash[spr.name] = spr;
         }
 
         public virtual void SetSpriteSheetAsync(string[] spriteSheets, UnityAction onComplete = null)
@@ -380,19 +380,19 @@ namespace com.zalrotor.domain.asset
             var locLocale = LocaleManager.ME?.language(true) != null
                 ? LocaleManager.ME?.resolveVoiceLocaleCode(LocaleManager.ME?.language(true))
                 : null;
-            foreach (var item_ in assetIds)
+            foreach (var assetId in assetIds)
             {
                 string variant = null;
                 //resolver variante, resolução de idioma e etc aqui
-                if (!isStreamingAsset && item_.Contains("sprite"))
+                if (!isStreamingAsset && assetId.Contains("sprite"))
                 {
                     variant = VariantController.ME.variant;
                 }
-                else if (item_.Contains("locution"))
+                else if (assetId.Contains("locution"))
                 {
                     variant = locLocale;
                 }
-                AddBundleName(item_, variant);
+                AddBundleName(assetId, variant);
             }
         }
 
@@ -532,14 +532,14 @@ namespace com.zalrotor.domain.asset
 
             downloadArray[numDownload] = percent;
 
-            var newP = 0f;
+            var progress = 0f;
 
-            foreach (var t1 in downloadArray)
-                newP += t1;
+            foreach (var itemPercent in downloadArray)
+                progress += itemPercent;
 
-            newP /= downloadArray.Length;
+            progress /= downloadArray.Length;
 
-            loader?.LoadValueChanged(GetType().ToString(), newP);
+            loader?.LoadValueChanged(GetType().ToString(), progress);
         }
 
         public virtual void UnloadAssets(UnityAction postAction)
