@@ -23,7 +23,7 @@ namespace com.zalrotor.domain.domain.share
 		private string currentItemToCache;
 
 		private Texture2D screenShotTexture;
-		private BinaryWriter screenShotBynary;
+		private BinaryWriter screenShotWriter;
 		private FileStream screenShotFile;
 
 		private readonly Dictionary<string, ShareProps> pool = new Dictionary<string, ShareProps>();
@@ -117,10 +117,10 @@ namespace com.zalrotor.domain.domain.share
 
 				step+= ".3";
 				
-				screenShotBynary = new BinaryWriter(screenShotFile);
-				screenShotBynary.Write(bytes);
-				screenShotBynary.Flush();
-				screenShotBynary.Close();
+				screenShotWriter = new BinaryWriter(screenShotFile);
+				screenShotWriter.Write(bytes);
+				screenShotWriter.Flush();
+				screenShotWriter.Close();
 
 				step+= ".4";
 				
@@ -208,7 +208,7 @@ namespace com.zalrotor.domain.domain.share
 			}
 
 			screenShotFile?.Close();
-			screenShotBynary?.Close();
+			screenShotWriter?.Close();
 			
 			if(screenShotTexture != null)
 				Destroy(screenShotTexture);
